@@ -1,0 +1,18 @@
+using System.Xml.Serialization;
+using velreZo.CheckPlaca.App.Util;
+
+namespace velreZo.CheckPlaca.App.Models.SP.PesquisarContribuinte.In
+{
+    [XmlRoot(ElementName = "requisicao", Namespace = "")]
+    public class Requisicao
+    {
+        [XmlElement(ElementName = "cda")]
+        public string Cda { get; set; }
+        [XmlElement(ElementName = "cpfCnpj")]
+        public string CpfCnpj { get; set; }
+        [XmlElement(ElementName = "ie")]
+        public string Ie { get; set; }
+        [XmlElement(ElementName = "renavam")]
+        public string Renavam { get; set; }
+    }
+}

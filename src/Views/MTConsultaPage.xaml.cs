@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+
+using velreZo.CheckPlaca.App.ViewModels;
+
+namespace velreZo.CheckPlaca.App.Views
+{
+    public partial class MTConsultaPage : CustomContentPage
+    {
+        public MTConsultaPage()
+        {
+            InitializeComponent();
+            var viewModel = new MTConsultaPageModel(Navigation, GetType().FullName);
+            BindingContext = viewModel;
+            SetBackButton();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace velreZo.CheckPlaca.App.Models
+{
+    public enum ShowPageEnum
+    {
+        SinespConsulta,
+        SinespResultado,
+        Estado
+    }
+}

@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using velreZo.CheckPlaca.App.Services;
+
+namespace velreZo.CheckPlaca.App.Views
+{
+	public partial class PRConsultaPage : CustomContentPage
+	{
+		public PRConsultaPage ()
+		{
+			InitializeComponent ();
+            var vm = new ViewModels.PRConsultaPageModel(Navigation, this.GetType().FullName);
+            BindingContext = vm;
+
+            this.SetBackButton();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using velreZo.CheckPlaca.App.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace velreZo.CheckPlaca.App.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MAConsultaPage : CustomContentPage
+	{
+		public MAConsultaPage()
+		{
+			InitializeComponent();
+
+			var dataContext = new MAConsultaPageModel(Navigation, GetType().FullName);
+			BindingContext = dataContext;
+            SetBackButton();
+        }
+	}
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace velreZo.CheckPlaca.App.DataTemplates
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class GrupelhoTemplate : Grid
+    {
+        public GrupelhoTemplate()
+        {
+            InitializeComponent();
+        }
+    }
+}

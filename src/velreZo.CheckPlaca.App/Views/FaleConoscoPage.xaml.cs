@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using velreZo.CheckPlaca.App.ViewModels;
+
+namespace velreZo.CheckPlaca.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FaleConoscoPage : ContentPage
+    {
+		public FaleConoscoPage()
+        {
+			InitializeComponent ();
+
+            var viewModel = new FaleConoscoPageModel(Navigation, GetType().FullName);
+            this.BindingContext = viewModel;
+        }
+    }
+}

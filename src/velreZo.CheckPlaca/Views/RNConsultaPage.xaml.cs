@@ -1,0 +1,22 @@
+using velreZo.CheckPlaca.App.Helpers;
+using velreZo.CheckPlaca.App.Models;
+using velreZo.CheckPlaca.App.Providers;
+using velreZo.CheckPlaca.App.ViewModels;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace velreZo.CheckPlaca.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RNConsultaPage : CustomContentPage
+    {
+        public RNConsultaPage()
+        {
+            InitializeComponent();
+            RNConsultaPageModel detailViewModel = new RNConsultaPageModel(Navigation, GetType().FullName);
+            BindingContext = detailViewModel;
+            SetBackButton();
+        }
+    }
+}

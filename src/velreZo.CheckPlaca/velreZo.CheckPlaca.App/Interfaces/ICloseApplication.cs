@@ -1,0 +1,7 @@
+namespace velreZo.CheckPlaca.App.Interfaces
+{
+    public interface ICloseApplication
+    {
+        void CloseApp();
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace velreZo.CheckPlaca.App.Controls
+{
+    public class AdControlView : View
+    {
+        public AdControlView()
+        {
+        }
+    }
+}

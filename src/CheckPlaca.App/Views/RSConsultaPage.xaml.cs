@@ -1,5 +1,4 @@
 using Veiculos.BA.Services;
-using Veiculos.Shared.Models;
 using velreZo.CheckPlaca.App.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -46,6 +46,8 @@ namespace velreZo.CheckPlaca.App.Models
         public string CPFCNPJ { get; set; }
         public string TargetType { get; set; }
         public DateTime DataHoraConsulta { get; set; }
+        public DateTime UltimaTentativa { get; set; }
+        public string IdPesquisa { get; set; }
 
         [Newtonsoft.Json.JsonIgnore]
         public String PlacaFormatada

@@ -204,7 +204,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 return false;
             }
 
-            if (!await Validacoes.ValidarRenavamAsync(CdSeguranca))
+            if (!await Validacoes.ValidarCdSegurancaAsync(CdSeguranca))
             {
                 return false;
             }

@@ -1,6 +1,5 @@
 using velreZo.CheckPlaca.App.Helpers;
 using velreZo.CheckPlaca.App.Models;
-using velreZo.CheckPlaca.App.Providers;
 using velreZo.CheckPlaca.App.ViewModels;
 
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
-using Veiculos.Shared.Models;
 using velreZo.CheckPlaca.App.Controls;
-using velreZo.CheckPlaca.App.Resources;
 using velreZo.CheckPlaca.App.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

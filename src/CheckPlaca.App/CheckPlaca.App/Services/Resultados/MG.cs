@@ -195,7 +195,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
                         retorno.Add(new Campo(++linha, 5, $"MUNICÍPIO", multa.objeto.municipio.ToUpper(), TipoCampoEnum.CampoLinhaDupla, false));
                         retorno.Add(new Campo(++linha, 5, $"DATA INCLUSÃO INFRAÇÃO", multa.objeto.data_inclusao_infracao, TipoCampoEnum.CampoLinhaUnica, false));
                         retorno.Add(new Campo(++linha, 5, $"SITUAÇÃO", multa.objeto.descricao_situacao.ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
-                        retorno.Add(new Campo(++linha, 5, $"VALOR", multa.objeto.valor.ToUpper(), multa.objeto.descricao_situacao.ToUpper() == "A PAGAR" ? TipoCampoEnum.CampoLinhaUnicaValorVermelho : TipoCampoEnum.CampoLinhaUnica, true));
+                        retorno.Add(new Campo(++linha, 5, $"VALOR", multa.objeto.valor.ToUpper(), multa.objeto.descricao_situacao.ToUpper() == "A PAGAR" ? TipoCampoEnum.CampoLinhaUnicaValorNegativoVermelho : TipoCampoEnum.CampoLinhaUnica, true));
                     }
                 }
             }

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using velreZo.CheckPlaca.App.Util;
 
 namespace velreZo.CheckPlaca.App.Models.Sinesp.Out
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using velreZo.CheckPlaca.App.Util;
 
 namespace velreZo.CheckPlaca.App.Models.Sinesp.Out
 {

@@ -1,0 +1,9 @@
+// Placeholder: replaced by the BA consult.
+namespace Veiculos.BA.Services.Models
+{
+    // Corpo de erro {"mensagem": "…"}; null = sucesso.
+    public class Resultado
+    {
+        public string mensagem { get; set; }
+    }
+}

@@ -291,9 +291,11 @@ namespace Xamarin.Forms.Platform.Console
                     {
                         var sub = new StringBuilder();
                         var itemTexts = new List<string>();
+                        var row = new Control { Element = list, List = list, Item = rows[i].item, Index = i };
+                        var number = selectable ? Number(row) : "";
                         RenderView(rows[i].view, indent + "    ", sub, itemTexts);
                         var joined = string.Join(" | ", itemTexts);
-                        var number = selectable ? Number(new Control { Element = list, List = list, Item = rows[i].item, Index = i }, itemTexts.Append(joined).ToArray()) : "";
+                        row.Texts.AddRange(itemTexts.Append(joined));
                         if (number.Length > 0 || joined.Length > 0) Line(number + joined);
                         sb.Append(sub);
                     }

@@ -113,7 +113,7 @@ namespace Xamarin.Forms
             {
                 var old = Text;
                 if (value != null && value.Length > MaxLength) value = value.Substring(0, MaxLength);
-                if (Set(value)) TextChanged?.Invoke(this, new TextChangedEventArgs(old, value));
+                if (Set(value) && old != value) TextChanged?.Invoke(this, new TextChangedEventArgs(old, value));
             }
         }
         public string Placeholder { get => Get<string>(); set => Set(value); }
@@ -157,7 +157,7 @@ namespace Xamarin.Forms
 
     public class Switch : View
     {
-        public bool IsToggled { get => Get<bool>(); set { if (Set(value)) Toggled?.Invoke(this, new ToggledEventArgs(value)); } }
+        public bool IsToggled { get => Get<bool>(); set { var old = IsToggled; if (Set(value) && old != value) Toggled?.Invoke(this, new ToggledEventArgs(value)); } }
         public Color OnColor { get; set; }
         public event EventHandler<ToggledEventArgs> Toggled;
     }
@@ -169,7 +169,7 @@ namespace Xamarin.Forms
         public object SelectedItem
         {
             get => Get<object>();
-            set { if (Set(value)) SelectedIndexChanged?.Invoke(this, EventArgs.Empty); }
+            set { var old = SelectedItem; if (Set(value) && !Equals(old, value)) SelectedIndexChanged?.Invoke(this, EventArgs.Empty); }
         }
         public int SelectedIndex
         {
@@ -302,7 +302,7 @@ namespace Xamarin.Forms
         public object SelectedItem
         {
             get => Get<object>();
-            set { if (Set(value)) ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(value, -1)); }
+            set { var old = SelectedItem; if (Set(value) && !Equals(old, value)) ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(value, -1)); }
         }
         public SeparatorVisibility SeparatorVisibility { get; set; }
         public bool HasUnevenRows { get; set; }
@@ -337,7 +337,7 @@ namespace Xamarin.Forms
             set
             {
                 var old = SelectedItem;
-                if (!Set(value)) return;
+                if (!Set(value) || Equals(old, value)) return;
                 SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(old == null ? new object[0] : new[] { old }, value == null ? new object[0] : new[] { value }));
                 SelectionChangedCommand?.Execute(null);
             }

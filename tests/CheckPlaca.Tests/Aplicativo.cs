@@ -36,7 +36,7 @@ namespace CheckPlaca.Tests
         // Closes the app and starts it again on the same preferences, as after a restart of the phone.
         public void Iniciar()
         {
-            DependencyService.Register<velreZo.CheckPlaca.App.Interfaces.IAdmobInterstitial, AnuncioConsole>();
+            DependencyService.Register<velreZo.CheckPlaca.App.Interfaces.IAdmobInterstitial, CheckPlaca.Example.AdmobInterstitial>();
             Plataforma = ConsolePlatform.Start(() => new App(), Console.Out);
         }
 

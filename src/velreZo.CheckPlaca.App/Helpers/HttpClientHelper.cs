@@ -44,7 +44,13 @@ namespace velreZo.CheckPlaca.App.Helpers
 
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
             {
-                request.RequestUri = Redireciona(request.RequestUri);
+                var original = request.RequestUri;
+                request.RequestUri = Redireciona(original);
+
+                // Cookies kept for the original host (Flurl's WithCookie puts them there) go along to the server.
+                if (request.RequestUri != original && InnerHandler is HttpClientHandler h && h.UseCookies && h.CookieContainer.GetCookieHeader(original) is var c && c.Length > 0)
+                    request.Headers.TryAddWithoutValidation("Cookie", c);
+
                 return base.SendAsync(request, cancellationToken);
             }
         }

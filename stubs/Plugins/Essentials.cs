@@ -50,7 +50,7 @@ namespace Xamarin.Essentials
     {
         public static Task OpenAsync(Uri uri)
         {
-            Console.WriteLine($"[Launcher] abrindo {uri}");
+            Console.WriteLine($"[Launcher] abrindo {uri.OriginalString}");
             return Task.CompletedTask;
         }
     }

@@ -131,13 +131,20 @@ namespace Xamarin.Forms.Platform.Console
                 Action action = null;
                 lock (gate)
                 {
-                    while (queue.Count == 0 && !(dirty && (operations == 0 || alerts.Count > 0)))
+                    while (true)
                     {
                         if (stopped) return;
+                        if (queue.Count > 0) { action = queue.Dequeue(); break; }
+                        if (dirty && (operations == 0 || alerts.Count > 0))
+                        {
+                            // render once the burst of changes is over
+                            var seen = activity;
+                            Monitor.Wait(gate, 100);
+                            if (activity == seen && queue.Count == 0) { dirty = false; break; }
+                            continue;
+                        }
                         Monitor.Wait(gate);
                     }
-                    if (stopped) return;
-                    if (queue.Count > 0) action = queue.Dequeue(); else dirty = false;
                     running = true;
                 }
                 try
@@ -438,7 +445,8 @@ namespace Xamarin.Forms.Platform.Console
                 var ordered = controls.OrderBy(x => x.Key).Select(x => x.Value).ToList();
                 control = ordered.FirstOrDefault(x => x.Texts.Any(t => string.Equals(t, key, StringComparison.OrdinalIgnoreCase)));
                 exact = control != null;
-                control = control ?? ordered.FirstOrDefault(x => x.Texts.Any(t => t.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0));
+                control = control ?? ordered.FirstOrDefault(x => x.Texts.Any(t => (" " + t).IndexOf(" " + key, StringComparison.OrdinalIgnoreCase) >= 0))
+                                  ?? ordered.FirstOrDefault(x => x.Texts.Any(t => t.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0));
             }
             if (control == null) Print($"error: no control '{key}' on screen");
             return control != null;

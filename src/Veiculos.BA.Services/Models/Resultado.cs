@@ -1,4 +1,3 @@
-// Placeholder: replaced by the BA consult.
 namespace Veiculos.BA.Services.Models
 {
     // Corpo de erro {"mensagem": "…"}; null = sucesso.

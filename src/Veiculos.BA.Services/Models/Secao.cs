@@ -1,4 +1,3 @@
-// Placeholder: replaced by the BA consult.
 using System.Collections.Generic;
 
 namespace Veiculos.BA.Services.Models

@@ -45,7 +45,7 @@ namespace Xamarin.Forms.Platform.Console
         Thread thread;
         int operations;
         long activity;
-        bool running, dirty, stopped, forcePrint;
+        bool running, dirty, stopped, forcePrint, working;
         StringBuilder capture;
         string lastPrinted;
         Page shownPage;
@@ -121,7 +121,8 @@ namespace Xamarin.Forms.Platform.Console
             lock (gate) { dirty = true; activity++; Monitor.PulseAll(gate); }
         }
 
-        bool Idle => queue.Count == 0 && !running && !dirty && (operations == 0 || alerts.Count > 0);
+        // A running activity indicator on screen means the app is still at work, as the phone shows it.
+        bool Idle => queue.Count == 0 && !running && !dirty && (operations == 0 || alerts.Count > 0) && (!working || alerts.Count > 0);
 
         void Loop()
         {
@@ -216,6 +217,7 @@ namespace Xamarin.Forms.Platform.Console
         void Render()
         {
             controls = new Dictionary<int, Control>();
+            working = false;
             var sb = new StringBuilder();
             var main = Application.Current?.MainPage;
             var master = main as MasterDetailPage;
@@ -286,7 +288,7 @@ namespace Xamarin.Forms.Platform.Console
                     Line((Tappable(img) ? Number(new Control { Element = img }) : "") + "Image: " + ImagePath(img.Source));
                     break;
                 case ActivityIndicator a:
-                    if (a.IsRunning) Line("(working...)");
+                    if (a.IsRunning) { working = true; Line("(working...)"); }
                     break;
                 case BoxView _:
                     break;

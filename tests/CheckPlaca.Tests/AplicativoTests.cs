@@ -60,13 +60,13 @@ namespace CheckPlaca.Tests
             Settings.AddFavorito(new Denatran { Placa = "MYP4521", PlacaLetras = "MYP", PlacaNumeros = "4521", Estado = "RN", Renavam = "71790740175", TargetType = typeof(RNConsultaPage).FullName });
             Assert.Contains("MYP-4521", app.Executar("menu", "tap Favoritos"));
 
-            app.Executar("tap ic_delete.png", "alert NÃO");
+            app.Executar("tap 2", "alert NÃO");
             Assert.Contains("MYP-4521", app.Tela);
             app.Executar("tap MYP-4521");
             Assert.Contains("\"71790740175\"", app.Tela);
             Assert.Contains("[ CONSULTAR ]", app.Tela);
 
-            app.Executar("menu", "tap Favoritos", "tap ic_delete.png", "alert SIM");
+            app.Executar("menu", "tap Favoritos", "tap 2", "alert SIM");
             Assert.Contains("NENHUM REGISTRO ENCONTRADO", app.Tela);
             Assert.False(Settings.IsFavorito("MYP4521"));
         }

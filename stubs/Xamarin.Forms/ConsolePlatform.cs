@@ -283,7 +283,8 @@ namespace Xamarin.Forms.Platform.Console
                          $"{p.SelectedItem?.ToString() ?? "(none)"}   options: {string.Join(" | ", options)}" + Disabled());
                     break;
                 case Image img:
-                    Line((Tappable(img) ? Number(new Control { Element = img }) : "") + "Image: " + ImagePath(img.Source));
+                    var path = ImagePath(img.Source);
+                    Line((Tappable(img) ? Number(new Control { Element = img }, Path.GetFileName(path)) : "") + "Image: " + path);
                     break;
                 case ActivityIndicator a:
                     if (a.IsRunning) Line("(working...)");

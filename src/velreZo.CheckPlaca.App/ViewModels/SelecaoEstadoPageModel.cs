@@ -26,6 +26,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
             new Estado("RS", "RIO GRANDE DO SUL", typeof(RSConsultaPage)),
             new Estado("RR", "RORAIMA", typeof(RRConsultaPage)),
             new Estado("SC", "SANTA CATARINA", typeof(SCConsultaPage1)),
+            new Estado("SP", "SÃO PAULO", typeof(SPConsultaPage)),
             new Estado("SE", "SERGIPE", typeof(SEConsultaPage))
         };
 

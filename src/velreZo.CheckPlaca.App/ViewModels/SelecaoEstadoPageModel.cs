@@ -19,6 +19,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
             new Estado("MS", "MATO GROSSO DO SUL", typeof(MSConsultaPage)),
             new Estado("MG", "MINAS GERAIS", typeof(MGConsultaPage)),
             new Estado("PB", "PARAÍBA", typeof(PBConsultaPage)),
+            new Estado("PR", "PARANÁ", typeof(PRConsultaPage)),
             new Estado("PE", "PERNAMBUCO", typeof(PEConsultaPage)),
             new Estado("PI", "PIAUÍ", typeof(PIConsultaPage)),
             new Estado("RJ", "RIO DE JANEIRO", typeof(RJConsultaPage)),

@@ -23,7 +23,7 @@ namespace velreZo.CheckPlaca.App.Models.MA
 
 	public class Tributo
     {
-		public int RENAVAM { get; set; }
+		public long RENAVAM { get; set; }
 		public int EXERCICIO { get; set; }
 		public DateTime DATA_VENCIMENTO { get; set; }
 		public float VALOR_TRIBUTO { get; set; }

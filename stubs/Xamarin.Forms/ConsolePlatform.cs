@@ -131,13 +131,20 @@ namespace Xamarin.Forms.Platform.Console
                 Action action = null;
                 lock (gate)
                 {
-                    while (queue.Count == 0 && !(dirty && (operations == 0 || alerts.Count > 0)))
+                    while (true)
                     {
                         if (stopped) return;
+                        if (queue.Count > 0) { action = queue.Dequeue(); break; }
+                        if (dirty && (operations == 0 || alerts.Count > 0))
+                        {
+                            // render once the burst of changes is over
+                            var seen = activity;
+                            Monitor.Wait(gate, 100);
+                            if (activity == seen && queue.Count == 0) { dirty = false; break; }
+                            continue;
+                        }
                         Monitor.Wait(gate);
                     }
-                    if (stopped) return;
-                    if (queue.Count > 0) action = queue.Dequeue(); else dirty = false;
                     running = true;
                 }
                 try
@@ -291,9 +298,11 @@ namespace Xamarin.Forms.Platform.Console
                     {
                         var sub = new StringBuilder();
                         var itemTexts = new List<string>();
+                        var row = new Control { Element = list, List = list, Item = rows[i].item, Index = i };
+                        var number = selectable ? Number(row) : "";
                         RenderView(rows[i].view, indent + "    ", sub, itemTexts);
                         var joined = string.Join(" | ", itemTexts);
-                        var number = selectable ? Number(new Control { Element = list, List = list, Item = rows[i].item, Index = i }, itemTexts.Append(joined).ToArray()) : "";
+                        row.Texts.AddRange(itemTexts.Append(joined));
                         if (number.Length > 0 || joined.Length > 0) Line(number + joined);
                         sb.Append(sub);
                     }
@@ -436,7 +445,8 @@ namespace Xamarin.Forms.Platform.Console
                 var ordered = controls.OrderBy(x => x.Key).Select(x => x.Value).ToList();
                 control = ordered.FirstOrDefault(x => x.Texts.Any(t => string.Equals(t, key, StringComparison.OrdinalIgnoreCase)));
                 exact = control != null;
-                control = control ?? ordered.FirstOrDefault(x => x.Texts.Any(t => t.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0));
+                control = control ?? ordered.FirstOrDefault(x => x.Texts.Any(t => (" " + t).IndexOf(" " + key, StringComparison.OrdinalIgnoreCase) >= 0))
+                                  ?? ordered.FirstOrDefault(x => x.Texts.Any(t => t.IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0));
             }
             if (control == null) Print($"error: no control '{key}' on screen");
             return control != null;

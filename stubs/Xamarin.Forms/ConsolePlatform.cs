@@ -66,6 +66,8 @@ namespace Xamarin.Forms.Platform.Console
         public static ConsolePlatform Start(Func<Application> createApp, TextWriter output)
         {
             Current?.Stop();
+            // The phone's locale: a Brazilian phone formats money and dates as pt-BR.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = new System.Globalization.CultureInfo("pt-BR");
             var p = new ConsolePlatform(output);
             Current = p;
             p.thread = new Thread(p.Loop) { IsBackground = true, Name = "Forms main thread" };

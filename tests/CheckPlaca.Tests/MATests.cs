@@ -1,4 +1,3 @@
-using System.Threading;
 using Xunit;
 
 namespace CheckPlaca.Tests
@@ -16,7 +15,7 @@ namespace CheckPlaca.Tests
             Assert.Contains("NENHUM DÉBITO ENCONTRADO", app.Tela);
 
             app.Executar("toggle 1", "menu", "tap Favoritos");
-            Assert.True(SpinWait.SpinUntil(() => app.Tela.Contains("ROJ-3A70"), 5000)); // the list loads after a delay
+            Assert.Contains("ROJ-3A70", app.Tela);
             app.Executar("tap ROJ-3A70", "tap CONSULTAR");
             Assert.Contains("MARCA/MODELO | RENAULT/SANDERO EXP 10", app.Tela);
         }

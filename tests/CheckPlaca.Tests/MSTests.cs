@@ -1,4 +1,3 @@
-using System.Threading;
 using Xunit;
 
 namespace CheckPlaca.Tests
@@ -17,7 +16,7 @@ namespace CheckPlaca.Tests
             Assert.Contains("PONTOS | 5", app.Tela);
 
             app.Executar("toggle 1", "menu", "tap Favoritos");
-            Assert.True(SpinWait.SpinUntil(() => app.Tela.Contains("NRX-4419"), 5000)); // the list loads after a delay
+            Assert.Contains("NRX-4419", app.Tela);
             app.Executar("tap NRX-4419", "tap CONSULTAR");
             Assert.Contains("MARCA / MODELO | CHEV/S10 LT DD4A", app.Tela);
         }

@@ -1,4 +1,3 @@
-using System.Threading;
 using Xunit;
 
 namespace CheckPlaca.Tests
@@ -17,7 +16,7 @@ namespace CheckPlaca.Tests
             Assert.Matches(@"LICENCIAMENTO \| \D*171[.,]35", app.Tela);
 
             app.Executar("toggle 1", "menu", "tap Favoritos");
-            Assert.True(SpinWait.SpinUntil(() => app.Tela.Contains("RBQ-2G84"), 5000)); // the list loads after a delay
+            Assert.Contains("RBQ-2G84", app.Tela);
             app.Executar("tap RBQ-2G84", "tap CONSULTAR");
             Assert.Contains("MUNICÍPIO | CUIABÁ", app.Tela);
         }

@@ -1,4 +1,3 @@
-using System.Threading;
 using Xunit;
 
 namespace CheckPlaca.Tests
@@ -17,7 +16,7 @@ namespace CheckPlaca.Tests
             Assert.Matches(@"VALOR \| \D*136[.,]40", app.Tela);
 
             app.Executar("toggle 1", "menu", "tap Favoritos");
-            Assert.True(SpinWait.SpinUntil(() => app.Tela.Contains("IPL-2871"), 5000)); // the list loads after a delay
+            Assert.Contains("IPL-2871", app.Tela);
             app.Executar("tap IPL-2871", "tap CONSULTAR");
             Assert.Contains("MUNICÍPIO | PORTO ALEGRE", app.Tela);
         }

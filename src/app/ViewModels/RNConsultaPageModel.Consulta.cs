@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using velreZo.CheckPlaca.App.Exceptions;
 using velreZo.CheckPlaca.App.Helpers;
 using velreZo.CheckPlaca.App.Models;
 using Xamarin.Forms;
@@ -14,44 +13,23 @@ namespace velreZo.CheckPlaca.App.ViewModels
             if (!await IsFormValid())
                 return;
 
-            try
+            await ExecutaComAvisosAsync(Services.Consultas.RN.Server, async () =>
             {
-                await VerificaConexaoDisponivelAsync(Services.Consultas.RN.Server);
-
-                Busy.BusyMessage = "Consultando ...";
-                Busy.IsBusy = true;
-
                 var pagina = await Services.Consultas.RN.ExecutaConsultaAsync(Denatran.Placa, Renavam);
 
                 var (campos, veiculo) = Services.Resultados.RN.MontaResultado(pagina);
 
-                if (Denatran.Municipio == null)
-                {
-                    Settings.ConsultaSinesp = new Denatran
-                    {
-                        Placa = Denatran.Placa,
-                        PlacaLetras = Denatran.PlacaLetras,
-                        PlacaNumeros = Denatran.PlacaNumeros,
-                        Renavam = Renavam,
-                        MarcaModelo = veiculo.MarcaModelo,
-                        AnoFabricacaoModelo = veiculo.AnoFabricacaoModelo,
-                        Cor = veiculo.Cor,
-                        Municipio = veiculo.Municipio,
-                        Estado = "RN",
-                        TargetType = ViewFullName
-                    };
-                }
-                else
-                {
-                    Denatran.Renavam = Renavam;
-                    Denatran.MarcaModelo = veiculo.MarcaModelo;
-                    Denatran.Cor = veiculo.Cor;
-                    Denatran.Municipio = veiculo.Municipio;
-                    Denatran.Estado = "RN";
-                    Denatran.TargetType = ViewFullName;
+                var denatran = Denatran.ParaConsulta();
 
-                    Settings.ConsultaSinesp = Denatran;
-                }
+                denatran.Renavam = Renavam;
+                denatran.MarcaModelo = veiculo.MarcaModelo;
+                denatran.AnoFabricacaoModelo = veiculo.AnoFabricacaoModelo;
+                denatran.Cor = veiculo.Cor;
+                denatran.Municipio = veiculo.Municipio;
+                denatran.Estado = "RN";
+                denatran.TargetType = ViewFullName;
+
+                Settings.ConsultaSinesp = denatran;
 
                 Settings.InformacoesAdicionais = new ResultadoConsulta(Denatran.Placa, "RN")
                 {
@@ -60,32 +38,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 };
 
                 Device.BeginInvokeOnMainThread(OpenInformacoesAdicionaisPage);
-            }
-            catch (CheckPlacaException ex)
-            {
-                Device.BeginInvokeOnMainThread(async () =>
-                {
-                    await Application.Current.MainPage.DisplayAlert("Ooops!", ex.Message, "OK");
-                });
-            }
-            catch (TaskCanceledException ex) when (!ex.CancellationToken.IsCancellationRequested)
-            {
-                MsgTimeout();
-            }
-            catch
-            {
-                Device.BeginInvokeOnMainThread(async () =>
-                {
-                    await Application.Current.MainPage.DisplayAlert("Ooops!",
-                                                                    "Ocorreu um erro ao executar a consulta." + Environment.NewLine +
-                                                                    "Por favor, verifique os dados e tente novamente.",
-                                                                    "OK");
-                });
-            }
-            finally
-            {
-                Busy.IsBusy = false;
-            }
+            });
         }
     }
 }

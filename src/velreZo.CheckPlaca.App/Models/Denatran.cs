@@ -70,6 +70,15 @@ namespace velreZo.CheckPlaca.App.Models
             }
         }
 
+        // O veículo que uma consulta guarda: um novo, só com a placa, se este ainda não foi consultado (sem município); senão este, para ser atualizado.
+        public Denatran ParaConsulta()
+        {
+            if (Municipio != null)
+                return this;
+
+            return new Denatran { Placa = Placa, PlacaLetras = PlacaLetras, PlacaNumeros = PlacaNumeros };
+        }
+
         public DenatranComAnotacoes CopyToDenatranComAnotacoes(String deviceId)
         {
             return new DenatranComAnotacoes()

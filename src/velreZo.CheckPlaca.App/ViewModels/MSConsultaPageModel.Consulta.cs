@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using velreZo.CheckPlaca.App.Exceptions;
 using velreZo.CheckPlaca.App.Helpers;
 using velreZo.CheckPlaca.App.Models;
 using velreZo.CheckPlaca.App.Services.Consultas;
@@ -15,43 +14,22 @@ namespace velreZo.CheckPlaca.App.ViewModels
 			if (!await IsFormValid())
 				return;
 
-			try
+			await ExecutaComAvisosAsync(MS.Server, async () =>
 			{
-				await VerificaConexaoDisponivelAsync(MS.Server);
-
-				Busy.BusyMessage = "Consultando ...";
-				Busy.IsBusy = true;
-
 				var (debitos, multas) = await MS.ExecutaConsultaAsync(Denatran.Placa, Renavam);
 
 				var (campos, veiculo) = Services.Resultados.MS.MontaResultado(Denatran.Placa, Renavam, debitos, multas);
 
-				if (Denatran.Municipio == null)
-				{
-					Settings.ConsultaSinesp = new Denatran
-					{
-						Placa = Denatran.Placa,
-						PlacaLetras = Denatran.PlacaLetras,
-						PlacaNumeros = Denatran.PlacaNumeros,
-						Renavam = Renavam,
-						MarcaModelo = veiculo.MarcaModelo,
-						Cor = veiculo.Cor,
-						Municipio = veiculo.Municipio,
-						Estado = "MS",
-						TargetType = ViewFullName
-					};
-				}
-				else
-				{
-					Denatran.Renavam = Renavam;
-					Denatran.MarcaModelo = veiculo.MarcaModelo;
-					Denatran.Cor = veiculo.Cor;
-					Denatran.Municipio = veiculo.Municipio;
-					Denatran.Estado = "MS";
-					Denatran.TargetType = ViewFullName;
+				var denatran = Denatran.ParaConsulta();
 
-					Settings.ConsultaSinesp = Denatran;
-				}
+				denatran.Renavam = Renavam;
+				denatran.MarcaModelo = veiculo.MarcaModelo;
+				denatran.Cor = veiculo.Cor;
+				denatran.Municipio = veiculo.Municipio;
+				denatran.Estado = "MS";
+				denatran.TargetType = ViewFullName;
+
+				Settings.ConsultaSinesp = denatran;
 
 				Settings.InformacoesAdicionais = new ResultadoConsulta(Denatran.Placa, "MS")
 				{
@@ -60,32 +38,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
 				};
 
 				Device.BeginInvokeOnMainThread(AbrirInformacoesAdicionaisPage);
-			}
-			catch (TaskCanceledException)
-			{
-				MsgTimeout();
-			}
-			catch (CheckPlacaException ex)
-			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					await Application.Current.MainPage.DisplayAlert("Ooops!", ex.Message, "OK");
-				});
-			}
-			catch
-			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					await Application.Current.MainPage.DisplayAlert("Ooops!",
-																	"Ocorreu um erro ao executar a consulta." + Environment.NewLine +
-																	"Por favor, verifique os dados e tente novamente.",
-																	"OK");
-				});
-			}
-			finally
-			{
-				Busy.IsBusy = false;
-			}
+			});
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using velreZo.CheckPlaca.App.Exceptions;
 using velreZo.CheckPlaca.App.Helpers;
 using velreZo.CheckPlaca.App.Models;
 using velreZo.CheckPlaca.App.Services.Consultas;
@@ -15,41 +14,21 @@ namespace velreZo.CheckPlaca.App.ViewModels
 			if (!await IsFormValid())
 				return;
 
-			try
+			await ExecutaComAvisosAsync(MT.Server, async () =>
 			{
-				await VerificaConexaoDisponivelAsync(MT.Server);
-
-				Busy.BusyMessage = "Consultando ...";
-				Busy.IsBusy = true;
-
 				var detran = await MT.ExecutaConsultaAsync(Denatran.Placa, Renavam);
 
 				var campos = Services.Resultados.MT.MontaResultado(detran);
 
-				if (Denatran.Municipio == null)
-				{
-					Settings.ConsultaSinesp = new Denatran
-					{
-						Placa = Denatran.Placa,
-						PlacaLetras = Denatran.PlacaLetras,
-						PlacaNumeros = Denatran.PlacaNumeros,
-						Renavam = Renavam,
-						MarcaModelo = detran.Marca.Trim().ToUpper(),
-						Municipio = detran.CidadeEmplacamento.Trim().ToUpper(),
-						Estado = "MT",
-						TargetType = ViewFullName
-					};
-				}
-				else
-				{
-					Denatran.Renavam = Renavam;
-					Denatran.MarcaModelo = detran.Marca.Trim().ToUpper();
-					Denatran.Municipio = detran.CidadeEmplacamento.Trim().ToUpper();
-					Denatran.Estado = "MT";
-					Denatran.TargetType = ViewFullName;
+				var denatran = Denatran.ParaConsulta();
 
-					Settings.ConsultaSinesp = Denatran;
-				}
+				denatran.Renavam = Renavam;
+				denatran.MarcaModelo = detran.Marca.Trim().ToUpper();
+				denatran.Municipio = detran.CidadeEmplacamento.Trim().ToUpper();
+				denatran.Estado = "MT";
+				denatran.TargetType = ViewFullName;
+
+				Settings.ConsultaSinesp = denatran;
 
 				Settings.InformacoesAdicionais = new ResultadoConsulta(Denatran.Placa, "MT")
 				{
@@ -58,32 +37,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
 				};
 
 				Device.BeginInvokeOnMainThread(AbrirInformacoesAdicionaisPage);
-			}
-			catch (TaskCanceledException)
-			{
-				MsgTimeout();
-			}
-			catch (CheckPlacaException ex)
-			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					await Application.Current.MainPage.DisplayAlert("Ooops!", ex.Message, "OK");
-				});
-			}
-			catch
-			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					await Application.Current.MainPage.DisplayAlert("Ooops!",
-																	"Ocorreu um erro ao executar a consulta." + Environment.NewLine +
-																	"Por favor, verifique os dados e tente novamente.",
-																	"OK");
-				});
-			}
-			finally
-			{
-				Busy.IsBusy = false;
-			}
+			});
 		}
 	}
 }

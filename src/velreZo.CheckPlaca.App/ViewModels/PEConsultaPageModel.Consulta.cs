@@ -1,7 +1,5 @@
 using System;
-using System.Net;
 using System.Threading.Tasks;
-using velreZo.CheckPlaca.App.Exceptions;
 using velreZo.CheckPlaca.App.Helpers;
 using velreZo.CheckPlaca.App.Models;
 using Xamarin.Forms;
@@ -12,40 +10,20 @@ namespace velreZo.CheckPlaca.App.ViewModels
 	{
 		private async Task ConsultarAsync()
 		{
-			try
+			await ExecutaComAvisosAsync(Services.Consultas.PE.Server, async () =>
 			{
-				await VerificaConexaoDisponivelAsync(Services.Consultas.PE.Server);
-
-				Busy.BusyMessage = "Consultando ...";
-				Busy.IsBusy = true;
-
 				var detran = await Services.Consultas.PE.ConsultaVeiculoDadosAsync(Denatran.Placa);
 				var campos = Services.Resultados.PE.MontaResultado(detran, Denatran.Placa);
 				var veiculo = detran.ConsultaVeiculoDadosResult[0];
 
-				if (Denatran.Municipio == null)
-				{
-					Settings.ConsultaSinesp = new Denatran
-					{
-						Placa = Denatran.Placa,
-						PlacaLetras = Denatran.PlacaLetras,
-						PlacaNumeros = Denatran.PlacaNumeros,
-						Renavam = Denatran.Renavam,
-						MarcaModelo = veiculo.SMarcaVeiculo.Trim().ToUpper(),
-						Cor = veiculo.SCorVeiculo.Trim().ToUpper(),
-						Estado = "PE",
-						TargetType = ViewFullName
-					};
-				}
-				else
-				{
-					Denatran.MarcaModelo = veiculo.SMarcaVeiculo.Trim().ToUpper();
-					Denatran.Cor = veiculo.SCorVeiculo.Trim().ToUpper();
-					Denatran.Estado = "PE";
-					Denatran.TargetType = ViewFullName;
+				var denatran = Denatran.ParaConsulta();
 
-					Settings.ConsultaSinesp = Denatran;
-				}
+				denatran.MarcaModelo = veiculo.SMarcaVeiculo.Trim().ToUpper();
+				denatran.Cor = veiculo.SCorVeiculo.Trim().ToUpper();
+				denatran.Estado = "PE";
+				denatran.TargetType = ViewFullName;
+
+				Settings.ConsultaSinesp = denatran;
 
 				Settings.InformacoesAdicionais = new ResultadoConsulta(Denatran.Placa, "PE")
 				{
@@ -54,36 +32,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
 				};
 
 				Device.BeginInvokeOnMainThread(AbrirInformacoesAdicionaisPage);
-			}
-			catch (SimpleHttpResponseException ex) when (ex.StatusCode == HttpStatusCode.ServiceUnavailable || ex.StatusCode == HttpStatusCode.Forbidden)
-			{
-				MsgTimeout();
-			}
-			catch (TaskCanceledException ex) when (!ex.CancellationToken.IsCancellationRequested)
-			{
-				MsgTimeout();
-			}
-			catch (CheckPlacaException ex)
-			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					await Application.Current.MainPage.DisplayAlert("Ooops!", ex.Message, "OK");
-				});
-			}
-			catch
-			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					await Application.Current.MainPage.DisplayAlert("Ooops!",
-																	"Ocorreu um erro ao executar a consulta." + Environment.NewLine +
-																	"Por favor, verifique os dados e tente novamente.",
-																	"OK");
-				});
-			}
-			finally
-			{
-				Busy.IsBusy = false;
-			}
+			});
 		}
 	}
 }

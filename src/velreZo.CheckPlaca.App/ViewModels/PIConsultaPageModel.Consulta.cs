@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using velreZo.CheckPlaca.App.Exceptions;
 using velreZo.CheckPlaca.App.Helpers;
 using velreZo.CheckPlaca.App.Models;
 using velreZo.CheckPlaca.App.Services.Consultas;
@@ -15,36 +14,18 @@ namespace velreZo.CheckPlaca.App.ViewModels
 			if (!await IsFormValid())
 				return;
 
-			try
+			await ExecutaComAvisosAsync(PI.Server, async () =>
 			{
-				await VerificaConexaoDisponivelAsync(PI.Server);
-
-				Busy.BusyMessage = "Consultando ...";
-				Busy.IsBusy = true;
-
 				var campos = await PI.ExecutaConsulta1Async(Denatran.PlacaLetras + Denatran.PlacaNumeros, Renavam, CaptchaTexto);
 				campos.AddRange(await PI.ExecutaConsulta2Async());
 
-				if (Denatran.Municipio == null)
-				{
-					Settings.ConsultaSinesp = new Denatran
-					{
-						Placa = Denatran.Placa,
-						PlacaLetras = Denatran.PlacaLetras,
-						PlacaNumeros = Denatran.PlacaNumeros,
-						Renavam = Renavam,
-						Estado = "PI",
-						TargetType = ViewFullName
-					};
-				}
-				else
-				{
-					Denatran.Renavam = Renavam;
-					Denatran.Estado = "PI";
-					Denatran.TargetType = ViewFullName;
+				var denatran = Denatran.ParaConsulta();
 
-					Settings.ConsultaSinesp = Denatran;
-				}
+				denatran.Renavam = Renavam;
+				denatran.Estado = "PI";
+				denatran.TargetType = ViewFullName;
+
+				Settings.ConsultaSinesp = denatran;
 
 				Settings.InformacoesAdicionais = new ResultadoConsulta(Denatran.Placa, "PI")
 				{
@@ -56,32 +37,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
 				{
 					await Navigation.PushAsync(new Views.InformacoesAdicionaisPage());
 				});
-			}
-			catch (CheckPlacaException ex)
-			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					await Application.Current.MainPage.DisplayAlert("Ooops!", ex.Message, "OK");
-				});
-			}
-			catch (TaskCanceledException ex) when (!ex.CancellationToken.IsCancellationRequested)
-			{
-				MsgTimeout();
-			}
-			catch
-			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					await Application.Current.MainPage.DisplayAlert("Ooops!",
-																	"Ocorreu um erro ao executar a consulta." + Environment.NewLine +
-																	"Por favor, verifique os dados e tente novamente.",
-																	"OK");
-				});
-			}
-			finally
-			{
-				Busy.IsBusy = false;
-			}
+			});
 		}
 	}
 }

@@ -47,9 +47,7 @@ namespace velreZo.CheckPlaca.App.Services.Consultas
             var (campos, veiculo) = Resultados.SE.MontaResultado(sobreVeiculo, debitos);
             var situacao = campos.Any(x => x.Valor == "NENHUM DÉBITO ENCONTRADO") ? "SEM DÉBITOS" : "COM DÉBITOS";
 
-            var denatran = Settings.ConsultaSinesp;
-            if (denatran.Municipio == null)
-                denatran = new Denatran { Placa = denatran.Placa, PlacaLetras = denatran.PlacaLetras, PlacaNumeros = denatran.PlacaNumeros };
+            var denatran = Settings.ConsultaSinesp.ParaConsulta();
 
             denatran.Renavam = renavam;
             denatran.CdSeguranca = cdSeguranca;

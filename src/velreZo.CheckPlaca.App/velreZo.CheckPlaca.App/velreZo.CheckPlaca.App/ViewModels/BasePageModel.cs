@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Threading.Tasks;
 using System.Net.Http;
 using System.Web;
@@ -52,6 +53,51 @@ namespace velreZo.CheckPlaca.App.ViewModels
                     sb.AppendLine("Por favor, tente novamente mais tarde.");
 
                 throw new CheckPlacaException(sb.ToString(), false, false, false, false, false, true);
+            }
+        }
+
+        // Verifica a conexão com o servidor do estado e executa a consulta com o Busy ligado; os erros viram os avisos das páginas de consulta.
+        public async Task ExecutaComAvisosAsync(string server, Func<Task> consulta)
+        {
+            try
+            {
+                await VerificaConexaoDisponivelAsync(server);
+
+                Busy.BusyMessage = "Consultando ...";
+                Busy.IsBusy = true;
+
+                await consulta();
+            }
+            catch (SimpleHttpResponseException ex) when (ex.StatusCode == HttpStatusCode.ServiceUnavailable || ex.StatusCode == HttpStatusCode.Forbidden)
+            {
+                //if IIS is aumatically blocking(503) ou Blocked by Policy - HttpStatusCode.Forbidden(403)
+                MsgTimeout();
+            }
+            catch (TaskCanceledException ex) when (!ex.CancellationToken.IsCancellationRequested)
+            {
+                //if timed out
+                MsgTimeout();
+            }
+            catch (CheckPlacaException ex)
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await Application.Current.MainPage.DisplayAlert("Ooops!", ex.Message, "OK");
+                });
+            }
+            catch
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await Application.Current.MainPage.DisplayAlert("Ooops!",
+                                                                    "Ocorreu um erro ao executar a consulta." + Environment.NewLine +
+                                                                    "Por favor, verifique os dados e tente novamente.",
+                                                                    "OK");
+                });
+            }
+            finally
+            {
+                Busy.IsBusy = false;
             }
         }
 

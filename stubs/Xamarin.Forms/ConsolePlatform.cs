@@ -196,14 +196,16 @@ namespace Xamarin.Forms.Platform.Console
 
         static Page Leaf(Page p) => p is MasterDetailPage m ? Leaf(m.Detail) : p is NavigationPage n ? Leaf(n.CurrentPage) : p;
 
+        // Until the page on top no longer changes: a page pushed from another page's OnAppearing appears in the same turn.
         void UpdateAppearing()
         {
-            var leaf = Leaf(Application.Current?.MainPage);
-            if (leaf == shownPage) return;
-            var old = shownPage;
-            shownPage = leaf;
-            old?.SendDisappearing();
-            leaf?.SendAppearing();
+            for (var leaf = Leaf(Application.Current?.MainPage); leaf != shownPage; leaf = Leaf(Application.Current?.MainPage))
+            {
+                var old = shownPage;
+                shownPage = leaf;
+                old?.SendDisappearing();
+                leaf?.SendAppearing();
+            }
         }
 
         internal Task<bool> ShowAlert(string title, string message, string accept, string cancel)

@@ -1,3 +1,5 @@
+using System;
+using System.Text;
 using Xunit;
 
 namespace CheckPlaca.Tests
@@ -39,6 +41,23 @@ namespace CheckPlaca.Tests
             using var app = Abrir();
             app.Executar($"type Renavam {renavam}", $"type Informe o conteúdo da imagem {captcha ?? app.Captcha(Host)}", "tap CONSULTAR");
             Assert.StartsWith(aviso, app.Plataforma.LastAlert);
+        }
+
+        [Fact]
+        public void FalhaAoCarregarOCaptchaAvisa()
+        {
+            using var app = new Aplicativo();
+            Environment.SetEnvironmentVariable("CHECKPLACA_SERVIDOR", "http://127.0.0.1:1");
+            app.AbrirEstado("HWK3107", "CEARÁ");
+            Assert.StartsWith("Ooops!", app.Plataforma.LastAlert);
+        }
+
+        [Fact]
+        public void LinhaDaTabelaNaMesmaLinhaDaCelulaEhLida()
+        {
+            var html = "<div><div><h3><b>OBSERVAÇÕES</b></h3></div><div><table>\n<tr>\n<th>Código</th><th>Descrição</th></tr>\n<tr><td>01</td><td>IPVA 2025 EM ABERTO</td></tr>\n</table></div></div>";
+            var (campos, _) = velreZo.CheckPlaca.App.Services.Resultados.CE.MontaResultado(Encoding.Latin1.GetBytes(html));
+            Assert.Contains(campos, c => c.Valor == "IPVA 2025 EM ABERTO");
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace CheckPlaca.Tests
@@ -55,6 +56,15 @@ namespace CheckPlaca.Tests
             using var app = Abrir("OEG4508");
             app.Executar($"type Renavam {renavam}", $"type {Imagem} {captcha ?? app.Captcha(Host)}", "tap CONSULTAR");
             Assert.Contains(aviso, app.Plataforma.LastAlert);
+        }
+
+        [Fact]
+        public void FalhaAoCarregarOCaptchaAvisa()
+        {
+            using var app = new Aplicativo();
+            Environment.SetEnvironmentVariable("CHECKPLACA_SERVIDOR", "http://127.0.0.1:1");
+            app.AbrirEstado("OEG4508", "PIAUÍ");
+            Assert.StartsWith("Ooops!", app.Plataforma.LastAlert);
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Linq;
+using velreZo.CheckPlaca.App.Models.PR;
 using velreZo.CheckPlaca.App.Helpers;
 using Xunit;
 
@@ -37,6 +39,19 @@ namespace CheckPlaca.Tests
             app.AbrirEstado("AVX6245", "PARANÁ");
             app.Executar($"type Renavam {renavam}", "tap CONSULTAR");
             Assert.Contains(aviso, app.Plataforma.LastAlert);
+        }
+
+        [Fact]
+        public void ListasAusentesMostramNenhumDebito()
+        {
+            var campos = velreZo.CheckPlaca.App.Services.Resultados.PR.MontaResultado(new DetranPR
+            {
+                VeiculoExtratoLevelDetail = new VeiculoExtratoLevelDetail { Placa = "AVX-6245", Renavam = "58887529145", ChassiStl = "9BR8HSZ6ZDC072388", Modelo = "TOYOTA/COROLLA XEI20FLEX", AnomodeloStc = "2012/2013", Situacao = "EM CIRCULAÇÃO" },
+                ExtratosDebitosDetalheLevelDetail = new ExtratosDebitosDetalheLevelDetail(),
+                ExtratoIpvaLevelDetail = new ExtratoIpvaLevelDetail()
+            });
+            Assert.Equal(new[] { "NENHUM DÉBITO ENCONTRADO", "NENHUM DÉBITO ENCONTRADO", "NENHUMA AUTUAÇÃO ENCONTRADA", "NENHUMA MULTA ENCONTRADA" },
+                         campos.Where(c => c.Valor.StartsWith("NENHUM")).Select(c => c.Valor));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace CheckPlaca.Tests
@@ -39,6 +40,20 @@ namespace CheckPlaca.Tests
             app.AbrirEstado("MJK8032", "SANTA CATARINA");
             app.Executar("type Renavam 123", "tap AVANÇAR");
             Assert.Contains("Renavam inválido.", app.Tela);
+        }
+
+        [Fact]
+        public void FalhaNaConsultaAvisaEMostraAPaginaDeNovo()
+        {
+            using var app = new Aplicativo();
+            app.AbrirEstado("MJK8032", "SANTA CATARINA");
+            app.Executar("type Renavam 48015119097", "tap AVANÇAR");
+            var captcha = app.Captcha("consultas.detrannet.sc.gov.br");
+            Environment.SetEnvironmentVariable("CHECKPLACA_SERVIDOR", "http://127.0.0.1:1");
+            app.Executar($"type g-recaptcha-response {captcha}", "tap Consultar");
+            Assert.StartsWith("Ooops!\nOcorreu um erro ao executar a consulta.", app.Plataforma.LastAlert);
+            app.Executar("alert OK");
+            Assert.Contains("[ Consultar ]", app.Tela);
         }
     }
 }

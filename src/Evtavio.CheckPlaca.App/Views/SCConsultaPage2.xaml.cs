@@ -55,56 +55,70 @@ namespace velreZo.CheckPlaca.App.Views
 
                 foreach (var cookie in this.cookie.Split(new[] { ';' },  StringSplitOptions.RemoveEmptyEntries))
                 {
-                    var comps = cookie.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                    var comps = cookie.Split(new[] { '=' }, 2);
                    
                     requisicao = requisicao.WithCookie(comps[0].Trim(), comps[1].Trim());
                 }
 
-                var bytes = await requisicao.AllowHttpStatus("302").GetBytesAsync();
-
-                var decodeStr = WebUtility.HtmlDecode(Encoding.GetEncoding("ISO-8859-1").GetString(bytes));
-
-                if (decodeStr.Contains("Placa/Renavam sem informações em Santa Catarina!"))
+                try
                 {
-                    await DisplayAlert("Ooops!", "Placa/Renavam sem informações em Santa Catarina!", "OK");
+                    var bytes = await requisicao.AllowHttpStatus("302").GetBytesAsync();
 
-                    Device.BeginInvokeOnMainThread(async () => await Navigation.PopAsync());
+                    var decodeStr = WebUtility.HtmlDecode(Encoding.GetEncoding("ISO-8859-1").GetString(bytes));
 
-                    return;
-                }
-
-                var (campos, veiculo) = SC.MontaResultado(decodeStr);
-
-                if (denatran.Municipio == null)
-                {
-                    Settings.ConsultaSinesp = new Denatran()
+                    if (decodeStr.Contains("Placa/Renavam sem informações em Santa Catarina!"))
                     {
-                        Placa = denatran.Placa,
-                        PlacaLetras = denatran.PlacaLetras,
-                        PlacaNumeros = denatran.PlacaNumeros,
-                        Renavam = denatran.Renavam,
-                        Estado = "SC",
-                        MarcaModelo = veiculo.MarcaModelo,
-                        Municipio = veiculo.Municipio,
-                        Cor = veiculo.Cor,
-                        AnoFabricacaoModelo = veiculo.AnoFabricacaoModelo,
-                        TargetType = GetType().FullName
-                    };
-                }
-                else
-                {
-                    denatran.TargetType = GetType().FullName;
+                        await DisplayAlert("Ooops!", "Placa/Renavam sem informações em Santa Catarina!", "OK");
+
+                        Device.BeginInvokeOnMainThread(async () => await Navigation.PopAsync());
+
+                        return;
+                    }
+
+                    var (campos, veiculo) = SC.MontaResultado(decodeStr);
+
+                    if (denatran.Municipio == null)
+                    {
+                        Settings.ConsultaSinesp = new Denatran()
+                        {
+                            Placa = denatran.Placa,
+                            PlacaLetras = denatran.PlacaLetras,
+                            PlacaNumeros = denatran.PlacaNumeros,
+                            Renavam = denatran.Renavam,
+                            Estado = "SC",
+                            MarcaModelo = veiculo.MarcaModelo,
+                            Municipio = veiculo.Municipio,
+                            Cor = veiculo.Cor,
+                            AnoFabricacaoModelo = veiculo.AnoFabricacaoModelo,
+                            TargetType = GetType().FullName
+                        };
+                    }
+                    else
+                    {
+                        denatran.TargetType = GetType().FullName;
                     
-                    Settings.ConsultaSinesp = denatran;
+                        Settings.ConsultaSinesp = denatran;
+                    }
+
+                    Settings.InformacoesAdicionais = new ResultadoConsulta(denatran.Placa, "SC")
+                    {
+                        Campos = campos,
+                        DataHoraConsulta = DateTime.UtcNow
+                    };
+
+                    Device.BeginInvokeOnMainThread(async () => await Navigation.PushAsync(new InformacoesAdicionaisPage()));
                 }
-
-                Settings.InformacoesAdicionais = new ResultadoConsulta(denatran.Placa, denatran.Estado)
+                catch
                 {
-                    Campos = campos,
-                    DataHoraConsulta = DateTime.UtcNow
-                };
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        vm.Busy.IsBusy = false;
+                        label.IsVisible = true;
+                        webview.IsVisible = true;
+                    });
 
-                Device.BeginInvokeOnMainThread(async () => await Navigation.PushAsync(new InformacoesAdicionaisPage()));
+                    await DisplayAlert("Ooops!", "Ocorreu um erro ao executar a consulta." + Environment.NewLine + "Por favor, verifique os dados e tente novamente.", "OK");
+                }
             });
         }
         private void Webview_OnNavigationCompleted(object sender, string e)

@@ -41,7 +41,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
             r.Add(new Campo(++idx, 1, "SITUAÇÃO DO VEÍCULO", obj.VeiculoExtratoLevelDetail.Situacao.Trim().ToUpper(), TipoCampoEnum.CampoLinhaDupla, true));
 
             r.Add(new Campo(++idx, 2, null, "LICENCIAMENTO", TipoCampoEnum.Grupo, false));
-            if (obj.ExtratosDebitosDetalheLevelDetail.SdtDetranCrlv?.Length == 0)
+            if ((obj.ExtratosDebitosDetalheLevelDetail.SdtDetranCrlv?.Length ?? 0) == 0)
             {
                 r.Add(new Campo(++idx, 2, null, "NENHUM DÉBITO ENCONTRADO", TipoCampoEnum.CampoLinhaDupla, true));
             }
@@ -56,7 +56,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
                 r.Add(new Campo(++idx, 2, "TOTAL", obj.ExtratosDebitosDetalheLevelDetail.Total.Trim(), TipoCampoEnum.CampoLinhaUnicaValorNegativoVermelho, true));
             }
             r.Add(new Campo(++idx, 3, null, "IPVA", TipoCampoEnum.Grupo, false));
-            if (obj.ExtratoIpvaLevelDetail.SdtDetranCrlv.Length == 0)
+            if ((obj.ExtratoIpvaLevelDetail.SdtDetranCrlv?.Length ?? 0) == 0)
             {
                 r.Add(new Campo(++idx, 3, null, "NENHUM DÉBITO ENCONTRADO", TipoCampoEnum.CampoLinhaDupla, true));
             }
@@ -71,7 +71,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
                 r.Add(new Campo(++idx, 3, "TOTAL", obj.ExtratoIpvaLevelDetail.Total.Trim(), TipoCampoEnum.CampoLinhaUnicaValorNegativoVermelho, true));
             }
             r.Add(new Campo(++idx, 4, null, "AUTUAÇÕES", TipoCampoEnum.Grupo, false));
-            if (obj.ExtratosInfracoesLevelDetail.Sdtveiculocompleto.SdtDetranListarDebitosVeiculoNew.Autuacoes?.Length == 0)
+            if ((obj.ExtratosInfracoesLevelDetail?.Sdtveiculocompleto?.SdtDetranListarDebitosVeiculoNew?.Autuacoes?.Length ?? 0) == 0)
             {
                 r.Add(new Campo(++idx, 4, null, "NENHUMA AUTUAÇÃO ENCONTRADA", TipoCampoEnum.CampoLinhaDupla, true));
             }
@@ -90,7 +90,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
 
             }
             r.Add(new Campo(++idx, 5, null, "MULTAS", TipoCampoEnum.Grupo, false));
-            if (obj.ExtratosInfracoesLevelDetail.Sdtveiculocompleto.SdtDetranListarDebitosVeiculoNew.Multas?.Length == 0)
+            if ((obj.ExtratosInfracoesLevelDetail?.Sdtveiculocompleto?.SdtDetranListarDebitosVeiculoNew?.Multas?.Length ?? 0) == 0)
             {
                 r.Add(new Campo(++idx, 5, null, "NENHUMA MULTA ENCONTRADA", TipoCampoEnum.CampoLinhaDupla, true));
             }

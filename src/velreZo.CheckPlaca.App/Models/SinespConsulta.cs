@@ -32,8 +32,8 @@ namespace velreZo.CheckPlaca.App.Models
                     {
                         var valueTratado = value.ToCharArray();
                         this.L1 = valueTratado[0].ToString();
-                        this.L2 = valueTratado[1].ToString();
-                        this.L3 = valueTratado[2].ToString();
+                        this.L2 = valueTratado.Length > 1 ? valueTratado[1].ToString() : string.Empty;
+                        this.L3 = valueTratado.Length > 2 ? valueTratado[2].ToString() : string.Empty;
                     }
 
                     NotifyOfPropertyChange(nameof(PlacaLetras));
@@ -61,9 +61,9 @@ namespace velreZo.CheckPlaca.App.Models
                     {
                         var valueTratado = value.ToCharArray();
                         this.N1 = valueTratado[0].ToString();
-                        this.N2 = valueTratado[1].ToString();
-                        this.N3 = valueTratado[2].ToString();
-                        this.N4 = valueTratado[3].ToString();
+                        this.N2 = valueTratado.Length > 1 ? valueTratado[1].ToString() : string.Empty;
+                        this.N3 = valueTratado.Length > 2 ? valueTratado[2].ToString() : string.Empty;
+                        this.N4 = valueTratado.Length > 3 ? valueTratado[3].ToString() : string.Empty;
                     }
 
                     NotifyOfPropertyChange(nameof(PlacaNumeros));

@@ -53,6 +53,10 @@ namespace velreZo.CheckPlaca.App.ViewModels
 					Settings.ShowDicaCaptcha = false;
 				}
 			}
+			catch (Exception ex)
+			{
+				await Application.Current.MainPage.DisplayAlert("Ooops!", ex.Message, "OK");
+			}
 			finally
 			{
 				Busy.IsBusy = false;

@@ -11,7 +11,7 @@ namespace velreZo.CheckPlaca.App.Models.BA
 		public class RootobjectLicenciamento
         {
 			public int id { get; set; }
-			public float renavam { get; set; }
+			public long renavam { get; set; }
 			public object userId { get; set; }
 			public object tipoVeiculo { get; set; }
 			public string proprietario { get; set; }
@@ -49,7 +49,7 @@ namespace velreZo.CheckPlaca.App.Models.BA
 
 		public class RootobjectMulta
         {
-			public float renavam { get; set; }
+			public long renavam { get; set; }
 			public string placa { get; set; }
 			public string modelo { get; set; }
 			public MultaClass[] multas { get; set; }

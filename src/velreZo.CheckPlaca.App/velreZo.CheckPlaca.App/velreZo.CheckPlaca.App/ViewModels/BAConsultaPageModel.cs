@@ -83,7 +83,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 // Pego a situação do veículo
 
                 var (resultado, situacao) = await Consultas.SituacaoVeiculoAsync(Denatran.Placa)
-                                                           .ConfigureAwait(false);
+                                                           .ConfigureAwait(true);
 
                 if (resultado != null)
                 {
@@ -145,7 +145,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
                     Settings.ConsultaSinesp = Denatran;
                 }
 
-                Settings.InformacoesAdicionais = new ResultadoConsulta(Denatran.Placa, Denatran.Estado)
+                Settings.InformacoesAdicionais = new ResultadoConsulta(Denatran.Placa, "BA")
                 {
                     Campos = JsonConvert.DeserializeObject<List<Campo>>(JsonConvert.SerializeObject(lstCampos)),
                     DataHoraConsulta = DateTime.UtcNow

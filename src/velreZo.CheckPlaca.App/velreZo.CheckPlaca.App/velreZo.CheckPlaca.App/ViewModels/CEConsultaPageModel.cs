@@ -125,6 +125,10 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 //if timed out
                 MsgTimeout();
             }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert("Ooops!", ex.Message, "OK");
+            }
             finally
             {
                 Busy.IsBusy = false;

@@ -109,7 +109,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
                     Settings.ConsultaSinesp = Denatran;
                 }
 
-                Settings.InformacoesAdicionais = new ResultadoConsulta(veiculo2.Placa, Denatran.Estado)
+                Settings.InformacoesAdicionais = new ResultadoConsulta(veiculo2.Placa, "DF")
                 {
                     Campos = JsonConvert.DeserializeObject<List<Campo>>(JsonConvert.SerializeObject(lstCampos)),
                     DataHoraConsulta = DateTime.UtcNow

@@ -60,53 +60,11 @@ namespace velreZo.CheckPlaca.App.Views
                     requisicao = requisicao.WithCookie(comps[0].Trim(), comps[1].Trim());
                 }
 
+                byte[] bytes;
+
                 try
                 {
-                    var bytes = await requisicao.AllowHttpStatus("302").GetBytesAsync();
-
-                    var decodeStr = WebUtility.HtmlDecode(Encoding.GetEncoding("ISO-8859-1").GetString(bytes));
-
-                    if (decodeStr.Contains("Placa/Renavam sem informações em Santa Catarina!"))
-                    {
-                        await DisplayAlert("Ooops!", "Placa/Renavam sem informações em Santa Catarina!", "OK");
-
-                        Device.BeginInvokeOnMainThread(async () => await Navigation.PopAsync());
-
-                        return;
-                    }
-
-                    var (campos, veiculo) = SC.MontaResultado(decodeStr);
-
-                    if (denatran.Municipio == null)
-                    {
-                        Settings.ConsultaSinesp = new Denatran()
-                        {
-                            Placa = denatran.Placa,
-                            PlacaLetras = denatran.PlacaLetras,
-                            PlacaNumeros = denatran.PlacaNumeros,
-                            Renavam = denatran.Renavam,
-                            Estado = "SC",
-                            MarcaModelo = veiculo.MarcaModelo,
-                            Municipio = veiculo.Municipio,
-                            Cor = veiculo.Cor,
-                            AnoFabricacaoModelo = veiculo.AnoFabricacaoModelo,
-                            TargetType = GetType().FullName
-                        };
-                    }
-                    else
-                    {
-                        denatran.TargetType = GetType().FullName;
-                    
-                        Settings.ConsultaSinesp = denatran;
-                    }
-
-                    Settings.InformacoesAdicionais = new ResultadoConsulta(denatran.Placa, "SC")
-                    {
-                        Campos = campos,
-                        DataHoraConsulta = DateTime.UtcNow
-                    };
-
-                    Device.BeginInvokeOnMainThread(async () => await Navigation.PushAsync(new InformacoesAdicionaisPage()));
+                    bytes = await requisicao.AllowHttpStatus("302").GetBytesAsync();
                 }
                 catch
                 {
@@ -118,7 +76,53 @@ namespace velreZo.CheckPlaca.App.Views
                     });
 
                     await DisplayAlert("Ooops!", "Ocorreu um erro ao executar a consulta." + Environment.NewLine + "Por favor, verifique os dados e tente novamente.", "OK");
+
+                    return;
                 }
+
+                var decodeStr = WebUtility.HtmlDecode(Encoding.GetEncoding("ISO-8859-1").GetString(bytes));
+
+                if (decodeStr.Contains("Placa/Renavam sem informações em Santa Catarina!"))
+                {
+                    await DisplayAlert("Ooops!", "Placa/Renavam sem informações em Santa Catarina!", "OK");
+
+                    Device.BeginInvokeOnMainThread(async () => await Navigation.PopAsync());
+
+                    return;
+                }
+
+                var (campos, veiculo) = SC.MontaResultado(decodeStr);
+
+                if (denatran.Municipio == null)
+                {
+                    Settings.ConsultaSinesp = new Denatran()
+                    {
+                        Placa = denatran.Placa,
+                        PlacaLetras = denatran.PlacaLetras,
+                        PlacaNumeros = denatran.PlacaNumeros,
+                        Renavam = denatran.Renavam,
+                        Estado = "SC",
+                        MarcaModelo = veiculo.MarcaModelo,
+                        Municipio = veiculo.Municipio,
+                        Cor = veiculo.Cor,
+                        AnoFabricacaoModelo = veiculo.AnoFabricacaoModelo,
+                        TargetType = GetType().FullName
+                    };
+                }
+                else
+                {
+                    denatran.TargetType = GetType().FullName;
+                    
+                    Settings.ConsultaSinesp = denatran;
+                }
+
+                Settings.InformacoesAdicionais = new ResultadoConsulta(denatran.Placa, "SC")
+                {
+                    Campos = campos,
+                    DataHoraConsulta = DateTime.UtcNow
+                };
+
+                Device.BeginInvokeOnMainThread(async () => await Navigation.PushAsync(new InformacoesAdicionaisPage()));
             });
         }
         private void Webview_OnNavigationCompleted(object sender, string e)

@@ -11,8 +11,7 @@ namespace velreZo.CheckPlaca.App.Views
         {
             InitializeComponent();
 
-            var viewModel = new BAConsultaPageModel(Navigation, GetType().FullName);
-            BindingContext = viewModel;
+            BindingContext = new BAConsultaPageModel(Navigation, GetType().FullName);
 
             SetBackButton();
         }

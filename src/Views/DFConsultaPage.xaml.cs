@@ -11,8 +11,7 @@ namespace velreZo.CheckPlaca.App.Views
         {
             InitializeComponent();
 
-            var viewModel = new DFConsultaPageModel(Navigation, this.GetType().FullName);
-            BindingContext = viewModel;
+            BindingContext = new DFConsultaPageModel(Navigation, this.GetType().FullName);
 
             SetBackButton();
 

@@ -11,8 +11,7 @@ namespace velreZo.CheckPlaca.App.Views
         {
 			InitializeComponent ();
 
-            var viewModel = new FaleConoscoPageModel(Navigation, GetType().FullName);
-            this.BindingContext = viewModel;
+            this.BindingContext = new FaleConoscoPageModel(Navigation, GetType().FullName);
         }
     }
 }

@@ -14,16 +14,12 @@ namespace velreZo.CheckPlaca.App.Views
         {
             InitializeComponent();
 
-            var pagina = new FavoritosPageModel(Navigation, GetType().FullName);
-
-            BindingContext = pagina;
+            BindingContext = new FavoritosPageModel(Navigation, GetType().FullName);
         }
 
         private void TapGestureRecognizer_Tapped(object sender, System.EventArgs e)
         {
-            var bindingContext = (FavoritosPageModel)BindingContext;
-
-            ((Command)bindingContext.ExcluiFavoritoCommand).Execute(((TappedEventArgs)e).Parameter);
+            ((FavoritosPageModel)BindingContext).ExcluiFavoritoCommand.Execute(((TappedEventArgs)e).Parameter);
         }
 
         private void CollectionView_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -11,8 +11,7 @@ namespace velreZo.CheckPlaca.App.Views
 		{
 			InitializeComponent();
 
-			var dataContext = new MAConsultaPageModel(Navigation, GetType().FullName);
-			BindingContext = dataContext;
+			BindingContext = new MAConsultaPageModel(Navigation, GetType().FullName);
             SetBackButton();
         }
 	}

@@ -10,8 +10,7 @@ namespace velreZo.CheckPlaca.App.Views
         public MSConsultaPage()
         {
             InitializeComponent();
-            var viewModel = new MSConsultaPageModel(Navigation, GetType().FullName);
-            BindingContext = viewModel;
+            BindingContext = new MSConsultaPageModel(Navigation, GetType().FullName);
             SetBackButton();
         }
     }

@@ -9,8 +9,7 @@ namespace velreZo.CheckPlaca.App.Views
         public MTConsultaPage()
         {
             InitializeComponent();
-            var viewModel = new MTConsultaPageModel(Navigation, GetType().FullName);
-            BindingContext = viewModel;
+            BindingContext = new MTConsultaPageModel(Navigation, GetType().FullName);
             SetBackButton();
         }
     }

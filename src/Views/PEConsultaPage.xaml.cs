@@ -10,8 +10,7 @@ namespace velreZo.CheckPlaca.App.Views
         public PEConsultaPage()
         {
             InitializeComponent();
-            PEConsultaPageModel vm = new PEConsultaPageModel(Navigation, GetType().FullName);
-            BindingContext = vm;
+            BindingContext = new PEConsultaPageModel(Navigation, GetType().FullName);
             SetBackButton();
         }
 

@@ -8,8 +8,7 @@ namespace velreZo.CheckPlaca.App.Views
 		public PRConsultaPage ()
 		{
 			InitializeComponent ();
-            var vm = new ViewModels.PRConsultaPageModel(Navigation, this.GetType().FullName);
-            BindingContext = vm;
+            BindingContext = new ViewModels.PRConsultaPageModel(Navigation, this.GetType().FullName);
 
             this.SetBackButton();
         }

@@ -13,8 +13,7 @@ namespace velreZo.CheckPlaca.App.Views
         public RNConsultaPage()
         {
             InitializeComponent();
-            RNConsultaPageModel detailViewModel = new RNConsultaPageModel(Navigation, GetType().FullName);
-            BindingContext = detailViewModel;
+            BindingContext = new RNConsultaPageModel(Navigation, GetType().FullName);
             SetBackButton();
         }
     }

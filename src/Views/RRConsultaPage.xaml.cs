@@ -11,8 +11,7 @@ namespace velreZo.CheckPlaca.App.Views
         {
             InitializeComponent();
 
-            var vm = new RRConsultaPageModel(Navigation, GetType().FullName);
-            BindingContext = vm;
+            BindingContext = new RRConsultaPageModel(Navigation, GetType().FullName);
 
             SetBackButton();
         }

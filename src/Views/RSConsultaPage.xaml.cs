@@ -12,9 +12,7 @@ namespace velreZo.CheckPlaca.App.Views
 		{
 			InitializeComponent ();
 
-			var vm = new RSConsultaPageModel(Navigation, GetType().FullName);
-
-			BindingContext = vm;
+			BindingContext = new RSConsultaPageModel(Navigation, GetType().FullName);
 
 		     SetBackButton();
         }

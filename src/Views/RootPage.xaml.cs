@@ -47,7 +47,7 @@ namespace velreZo.CheckPlaca.App.Views
 
         void RootPage_Popped(object sender, NavigationEventArgs e)
         {
-            if (Device.RuntimePlatform == "iOS" && e.Page.GetType().ToString().Contains("InformacoesAdicionaisPage"))
+            if (Device.RuntimePlatform == Device.iOS && e.Page.GetType().ToString().Contains(nameof(InformacoesAdicionaisPage)))
             {
                 ((RootPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.PopToRootAsync();
             }

@@ -10,8 +10,7 @@ namespace velreZo.CheckPlaca.App.Views
         {
             InitializeComponent();
 
-            var vm = new ViewModels.SCConsultaPageModel1(this.Navigation, this.GetType().FullName);
-            BindingContext = vm;
+            BindingContext = new ViewModels.SCConsultaPageModel1(this.Navigation, this.GetType().FullName);
             SetBackButton();
         }
     }

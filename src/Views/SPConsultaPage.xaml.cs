@@ -10,8 +10,7 @@ namespace velreZo.CheckPlaca.App.Views
         public SPConsultaPage()
         {
             InitializeComponent();
-            var viewModel = new SPConsultaPageModel(Navigation, GetType().FullName);
-            BindingContext = viewModel;
+            BindingContext = new SPConsultaPageModel(Navigation, GetType().FullName);
             SetBackButton();
         }
     }

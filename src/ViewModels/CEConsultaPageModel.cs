@@ -158,49 +158,49 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 Busy.BusyMessage = "Consultando ...";
                 Busy.IsBusy = true;
 
-                var (tup, vei, msgException) = await CE.DadosDeConsultaAsync(Renavam, CaptchaTexto);
+                var (grupos, veiculo, msgException) = await CE.DadosDeConsultaAsync(Renavam, CaptchaTexto);
 
                 var lstCampos = new List<Campo>();
 
                 lstCampos.Add(new Campo
                 {
                     Titulo = "Situação do Veículo",
-                    Campos = new List<Campo>(tup.Item2)
+                    Campos = new List<Campo>(grupos.Item2)
                 });
 
-                if (tup.Item3.Count > 0)
+                if (grupos.Item3.Count > 0)
                 {
                     lstCampos.Add(new Campo
                     {
                         Titulo = "Multas - Tramitação Indevida",
-                        Campos = new List<Campo>(tup.Item3)
+                        Campos = new List<Campo>(grupos.Item3)
                     });
                 }
 
-                if (tup.Item4.Count > 0)
+                if (grupos.Item4.Count > 0)
                 {
                     lstCampos.Add(new Campo
                     {
                         Titulo = "Notificações de Multas a Vencer",
-                        Campos = new List<Campo>(tup.Item4)
+                        Campos = new List<Campo>(grupos.Item4)
                     });
                 }
 
-                if (tup.Item5.Count > 0)
+                if (grupos.Item5.Count > 0)
                 {
                     lstCampos.Add(new Campo
                     {
                         Titulo = "Notificações de Multas Vencidas",
-                        Campos = new List<Campo>(tup.Item5)
+                        Campos = new List<Campo>(grupos.Item5)
                     });
                 }
 
-                if (tup.Item6.Count > 0)
+                if (grupos.Item6.Count > 0)
                 {
                     lstCampos.Add(new Campo
                     {
                         Titulo = "Outras Multas",
-                        Campos = new List<Campo>(tup.Item6)
+                        Campos = new List<Campo>(grupos.Item6)
                     });
                 }
 
@@ -208,14 +208,14 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 {
                     Settings.ConsultaSinesp = new Denatran
                     {
-                        Placa = string.Concat(vei.Placa.Substring(0, 3), "-", vei.Placa.Substring(3)),
-                        PlacaLetras = vei.Placa.Substring(0, 3),
-                        PlacaNumeros = vei.Placa.Substring(3),
+                        Placa = string.Concat(veiculo.Placa.Substring(0, 3), "-", veiculo.Placa.Substring(3)),
+                        PlacaLetras = veiculo.Placa.Substring(0, 3),
+                        PlacaNumeros = veiculo.Placa.Substring(3),
                         Renavam = Renavam,
-                        MarcaModelo = vei.MarcaModelo,
-                        Cor = vei.Pintura.Trim().ToUpper(),
-                        Municipio = vei.Municipio,
-                        Estado = vei.UF,
+                        MarcaModelo = veiculo.MarcaModelo,
+                        Cor = veiculo.Pintura.Trim().ToUpper(),
+                        Municipio = veiculo.Municipio,
+                        Estado = veiculo.UF,
                         UltimaTentativa = DateTime.Now,
                         TargetType = ViewFullName
                     };
@@ -223,17 +223,17 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 else
                 {
                     Denatran.Renavam = Renavam;
-                    Denatran.MarcaModelo = vei.MarcaModelo;
-                    Denatran.Cor = vei.Pintura.Trim().ToUpper();
-                    Denatran.Municipio = vei.Municipio;
-                    Denatran.Estado = vei.UF;
+                    Denatran.MarcaModelo = veiculo.MarcaModelo;
+                    Denatran.Cor = veiculo.Pintura.Trim().ToUpper();
+                    Denatran.Municipio = veiculo.Municipio;
+                    Denatran.Estado = veiculo.UF;
                     Denatran.UltimaTentativa = DateTime.Now;
                     Denatran.TargetType = ViewFullName;
 
                     Settings.ConsultaSinesp = Denatran;
                 }
 
-                Settings.InformacoesAdicionais = new ResultadoConsulta(vei.Placa, vei.UF)
+                Settings.InformacoesAdicionais = new ResultadoConsulta(veiculo.Placa, veiculo.UF)
                 {
                     Campos = JsonConvert.DeserializeObject<List<Campo>>(JsonConvert.SerializeObject(lstCampos)),
                     DataHoraConsulta = DateTime.UtcNow

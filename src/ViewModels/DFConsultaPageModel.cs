@@ -70,7 +70,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 Busy.BusyMessage = "Consultando ...";
                 Busy.IsBusy = true;
 
-                (var campos, var veiculo2) = await DF.DadosDeConsultaAsync(Renavam);
+                (var campos, var veiculo) = await DF.DadosDeConsultaAsync(Renavam);
 
                 var lstCampos = new List<Campo>();
 
@@ -84,13 +84,13 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 {
                     Settings.ConsultaSinesp = new Denatran
                     {
-                        Placa = string.Concat(veiculo2.Placa.Substring(0, 3), "-", veiculo2.Placa.Substring(3)),
-                        PlacaLetras = veiculo2.Placa.Substring(0, 3),
-                        PlacaNumeros = veiculo2.Placa.Substring(3),
+                        Placa = string.Concat(veiculo.Placa.Substring(0, 3), "-", veiculo.Placa.Substring(3)),
+                        PlacaLetras = veiculo.Placa.Substring(0, 3),
+                        PlacaNumeros = veiculo.Placa.Substring(3),
                         Renavam = Renavam,
-                        MarcaModelo = veiculo2.MarcaModelo,
-                        Cor = veiculo2.Pintura.Trim().ToUpper(),
-                        Municipio = veiculo2.Municipio,
+                        MarcaModelo = veiculo.MarcaModelo,
+                        Cor = veiculo.Pintura.Trim().ToUpper(),
+                        Municipio = veiculo.Municipio,
                         Estado = "DF",
                         UltimaTentativa = DateTime.Now,
                         TargetType = ViewFullName
@@ -99,9 +99,9 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 else
                 {
                     Denatran.Renavam = Renavam;
-                    Denatran.MarcaModelo = veiculo2.MarcaModelo;
-                    Denatran.Cor = veiculo2.Pintura.Trim().ToUpper();
-                    Denatran.Municipio = veiculo2.Municipio;
+                    Denatran.MarcaModelo = veiculo.MarcaModelo;
+                    Denatran.Cor = veiculo.Pintura.Trim().ToUpper();
+                    Denatran.Municipio = veiculo.Municipio;
                     Denatran.Estado = "DF";
                     Denatran.UltimaTentativa = DateTime.Now;
                     Denatran.TargetType = ViewFullName;
@@ -109,7 +109,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
                     Settings.ConsultaSinesp = Denatran;
                 }
 
-                Settings.InformacoesAdicionais = new ResultadoConsulta(veiculo2.Placa, "DF")
+                Settings.InformacoesAdicionais = new ResultadoConsulta(veiculo.Placa, "DF")
                 {
                     Campos = JsonConvert.DeserializeObject<List<Campo>>(JsonConvert.SerializeObject(lstCampos)),
                     DataHoraConsulta = DateTime.UtcNow

@@ -21,12 +21,12 @@ namespace velreZo.CheckPlaca.App.ViewModels
 
             Favorito = Settings.IsFavorito(Settings.ConsultaSinesp.Placa);
 
-            var requestPermissionTask = new Task(async () =>
+            var exibeAnuncioTask = new Task(async () =>
             {
                 await Task.Delay(5000);
                 Device.BeginInvokeOnMainThread(() => { DependencyService.Get<IAdmobInterstitial>().Show("ADMOB_INTERSTITIAL_AD_UNIT_ID"); });
             });
-            requestPermissionTask.Start();
+            exibeAnuncioTask.Start();
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -33,9 +33,9 @@ namespace velreZo.CheckPlaca.App.Services.Consultas
             return await retorno.Content.ReadAsByteArrayAsync();
         }
 
-        // tup.Item2..Item6: "Situação do Veículo", "Multas - Tramitação Indevida", "Notificações de Multas a Vencer",
+        // grupos.Item2..Item6: "Situação do Veículo", "Multas - Tramitação Indevida", "Notificações de Multas a Vencer",
         // "Notificações de Multas Vencidas", "Outras Multas". A página do DETRAN/CE traz tudo numa só lista (Resultados.CE).
-        public static async Task<(Tuple<List<Campo>, List<Campo>, List<Campo>, List<Campo>, List<Campo>, List<Campo>> tup, DadosVeiculo vei, string msg)> DadosDeConsultaAsync(string renavam, string captcha)
+        public static async Task<(Tuple<List<Campo>, List<Campo>, List<Campo>, List<Campo>, List<Campo>, List<Campo>> grupos, DadosVeiculo veiculo, string msg)> DadosDeConsultaAsync(string renavam, string captcha)
         {
             var client = HttpClientHelper.HttpClient;
 
@@ -51,7 +51,7 @@ namespace velreZo.CheckPlaca.App.Services.Consultas
 
             var (campos, veiculo) = Resultados.CE.MontaResultado(await retorno.Content.ReadAsByteArrayAsync());
 
-            var vei = new DadosVeiculo
+            var dadosVeiculo = new DadosVeiculo
             {
                 Placa = campos.First(x => x.Label == "PLACA").Valor,
                 MarcaModelo = veiculo.MarcaModelo,
@@ -62,7 +62,7 @@ namespace velreZo.CheckPlaca.App.Services.Consultas
 
             var vazia = new List<Campo>();
 
-            return (Tuple.Create(vazia, campos, vazia, vazia, vazia, vazia), vei, null);
+            return (Tuple.Create(vazia, campos, vazia, vazia, vazia, vazia), dadosVeiculo, null);
         }
     }
 }

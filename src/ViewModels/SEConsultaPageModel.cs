@@ -105,15 +105,13 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 Busy.BusyMessage = "Carregando imagem...";
                 Busy.IsBusy = true;
 
-                await VerificaConexaoDisponivelAsync("https://seguro.detran.se.gov.br");
+                await VerificaConexaoDisponivelAsync(SE.Server);
 
                 CaptchaTexto = null;
 
                 var imagem = await SE.CarregaCaptchaAsync();
 
-                var image = imagem;
-
-                CaptchaImage = ImageSource.FromStream(() => new MemoryStream(image));
+                CaptchaImage = ImageSource.FromStream(() => new MemoryStream(imagem));
 
                 if (Settings.ShowDicaCaptcha)
                 {
@@ -147,11 +145,9 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 Busy.BusyMessage = "Carregando...";
                 Busy.Enabled = false;
 
-                await VerificaConexaoDisponivelAsync("https://seguro.detran.se.gov.br");
+                await VerificaConexaoDisponivelAsync(SE.Server);
 
-                var isFormValid = await IsFormValid();
-
-                if (!isFormValid)
+                if (!await IsFormValid())
                 {
                     return;
                 }

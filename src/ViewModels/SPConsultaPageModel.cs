@@ -55,11 +55,9 @@ namespace velreZo.CheckPlaca.App.ViewModels
                 Busy.BusyMessage = "Carregando...";
                 Busy.Enabled = false;
 
-                await VerificaConexaoDisponivelAsync("https://www.detran.sp.gov.br");
+                await VerificaConexaoDisponivelAsync(SP.Server);
 
-                var isFormValid = await IsFormValid();
-
-                if (!isFormValid)
+                if (!await IsFormValid())
                 {
                     return;
                 }

@@ -90,9 +90,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
 
         private async Task ConsultarAsync()
         {
-            var isFormValid = await IsFormValid();
-
-            if (!isFormValid)
+            if (!await IsFormValid())
             {
                 return;
             }

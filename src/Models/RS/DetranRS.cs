@@ -200,7 +200,7 @@ namespace velreZo.CheckPlaca.App.Models.RS
         public long ExercicioReferencia { get; set; }
 
         [JsonProperty("DPVATs")]
-        public Dpvat[] DpvaTs { get; set; }
+        public Dpvat[] Dpvats { get; set; }
 
         [JsonProperty("MensagensVeiculo")]
         public string[] MensagensVeiculo { get; set; }

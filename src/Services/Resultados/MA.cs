@@ -27,14 +27,14 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
 
             if (obj.Multas?.Length > 0) //Se houver multas
             {
-                foreach (var p in obj.Multas)
+                foreach (var multa in obj.Multas)
                 {
-                    campos.Add(new Campo(((++seq)), 2, null, p.Infracao.ToUpper().Trim(), TipoCampoEnum.CampoLinhaDupla, false));
-                    campos.Add(new Campo(((++seq)), 2, "LOCAL", p.Local.ToUpper().Trim(), TipoCampoEnum.CampoLinhaDupla, false));
-                    campos.Add(new Campo(((++seq)), 2, "Nº AUTO", p.Auto.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(((++seq)), 2, "DATA DA INFRAÇÃO", p.Data.Date.ToString("dd/MM/yyyy") + " " + p.Hora, TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(((++seq)), 2, "SITUAÇÃO", p.Situacao.ToUpper().Trim(), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(((++seq)), 2, "VALOR", p.Valor.ToString("C2"), TipoCampoEnum.CampoLinhaUnica, true));
+                    campos.Add(new Campo(((++seq)), 2, null, multa.Infracao.ToUpper().Trim(), TipoCampoEnum.CampoLinhaDupla, false));
+                    campos.Add(new Campo(((++seq)), 2, "LOCAL", multa.Local.ToUpper().Trim(), TipoCampoEnum.CampoLinhaDupla, false));
+                    campos.Add(new Campo(((++seq)), 2, "Nº AUTO", multa.Auto.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(((++seq)), 2, "DATA DA INFRAÇÃO", multa.Data.Date.ToString("dd/MM/yyyy") + " " + multa.Hora, TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(((++seq)), 2, "SITUAÇÃO", multa.Situacao.ToUpper().Trim(), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(((++seq)), 2, "VALOR", multa.Valor.ToString("C2"), TipoCampoEnum.CampoLinhaUnica, true));
                 }
             }
             else
@@ -46,13 +46,13 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
 
             if (obj.Tributos?.Length > 0) //Se houver tributos
             {
-                foreach (var p in obj.Tributos)
+                foreach (var tributo in obj.Tributos)
                 {
-                    campos.Add(new Campo(((++seq)), 3, null, p.DESC_TRIBUTO.ToUpper().Trim(), TipoCampoEnum.CampoLinhaDupla, false));
-                    campos.Add(new Campo(((++seq)), 3, "EXERCÍCIO", p.EXERCICIO.ToString(), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(((++seq)), 3, "SITUAÇÃO", p.SITUACAO.ToUpper().Trim(), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(((++seq)), 3, "VENCIMENTO", p.DATA_VENCIMENTO.ToString("dd/MM/yyyy"), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(((++seq)), 3, "VALOR", p.VALOR_TRIBUTO.ToString("C2"), TipoCampoEnum.CampoLinhaUnica, true));
+                    campos.Add(new Campo(((++seq)), 3, null, tributo.DESC_TRIBUTO.ToUpper().Trim(), TipoCampoEnum.CampoLinhaDupla, false));
+                    campos.Add(new Campo(((++seq)), 3, "EXERCÍCIO", tributo.EXERCICIO.ToString(), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(((++seq)), 3, "SITUAÇÃO", tributo.SITUACAO.ToUpper().Trim(), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(((++seq)), 3, "VENCIMENTO", tributo.DATA_VENCIMENTO.ToString("dd/MM/yyyy"), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(((++seq)), 3, "VALOR", tributo.VALOR_TRIBUTO.ToString("C2"), TipoCampoEnum.CampoLinhaUnica, true));
                 }
             }
             else

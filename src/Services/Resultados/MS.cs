@@ -82,7 +82,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
 
             retorno.Add(new Campo(++ordem, 4, null, "MULTAS", TipoCampoEnum.Grupo, false));
 
-            coletaDebitos = Regex.Matches(multas, @"<table width=100% cellpadding=0 cellspacing=0>\s*<tr>\s*<td style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;><b>AUTO</b></td><td style=text-align:right;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;>(?<numauto>.*?)</td></tr>\s*<tr>\s*<td style=text-align:left;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;><b>DATA HORA</b></td><td style=text-align:right;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;>(?<datainfracao>.*?)</td></tr>\s*<tr>\s*<td style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;><b>VALOR</b></td><td style=text-align:right;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;>(?<valor>.*?)</td></tr>\s*<tr>\s*<td style=text-align:left;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;><b>TIPO INFRAÇÃO</b></td><td style=text-align:right;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;>(?<tipoinfracao>.*?)</td></tr>\s*<tr>\s*<td style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;><b>MUNICIPIO</b></td><td style=text-align:right;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;>(?<municipio>.*?)</td></tr>\s*<tr>\s*<td colspan=2 style=text-align:left;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;><b>LOCAL</b></td></tr>\s*<tr>\s*<td colspan=2 style=text-align:left;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;>(?<local>.*?)</td></tr>\s*<tr>\s*<td colspan=2 style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;><b>DESCRICAO DA INFRACAO</b></td></tr>\s*<tr>\s*<td colspan=2 style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;>(?<descricao>.*?)</td></tr>\s*<tr></tr><tr><td colspan=2 class=footerBlock><b>PONTOS (?<pontos>.*?)</b></td></tr>\s*</table>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            var coletaMultas = Regex.Matches(multas, @"<table width=100% cellpadding=0 cellspacing=0>\s*<tr>\s*<td style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;><b>AUTO</b></td><td style=text-align:right;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;>(?<numauto>.*?)</td></tr>\s*<tr>\s*<td style=text-align:left;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;><b>DATA HORA</b></td><td style=text-align:right;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;>(?<datainfracao>.*?)</td></tr>\s*<tr>\s*<td style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;><b>VALOR</b></td><td style=text-align:right;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;>(?<valor>.*?)</td></tr>\s*<tr>\s*<td style=text-align:left;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;><b>TIPO INFRAÇÃO</b></td><td style=text-align:right;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;>(?<tipoinfracao>.*?)</td></tr>\s*<tr>\s*<td style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;><b>MUNICIPIO</b></td><td style=text-align:right;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;>(?<municipio>.*?)</td></tr>\s*<tr>\s*<td colspan=2 style=text-align:left;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;><b>LOCAL</b></td></tr>\s*<tr>\s*<td colspan=2 style=text-align:left;background-color:#F9F9F9;padding-top:5px;padding-bottom:5px;>(?<local>.*?)</td></tr>\s*<tr>\s*<td colspan=2 style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;><b>DESCRICAO DA INFRACAO</b></td></tr>\s*<tr>\s*<td colspan=2 style=text-align:left;background-color:#FFFFFF;padding-top:5px;padding-bottom:5px;>(?<descricao>.*?)</td></tr>\s*<tr></tr><tr><td colspan=2 class=footerBlock><b>PONTOS (?<pontos>.*?)</b></td></tr>\s*</table>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
             if (multas.Contains("<input type=\"hidden\" name=\"quantidade_multas\" value=\"0\">"))
             {
@@ -90,16 +90,16 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
             }
             else
             {
-                foreach (Match debito in coletaDebitos)
+                foreach (Match multa in coletaMultas)
                 {
-                    retorno.Add(new Campo(++ordem, 4, "NÚM AUTO", debito.Groups["numauto"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
-                    retorno.Add(new Campo(++ordem, 4, null, debito.Groups["descricao"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaDupla, false));
-                    retorno.Add(new Campo(++ordem, 4, "LOCAL", debito.Groups["local"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaDupla, false));
-                    retorno.Add(new Campo(++ordem, 4, "TIPO", debito.Groups["tipoinfracao"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
-                    retorno.Add(new Campo(++ordem, 4, "DATA INFRAÇÃO", debito.Groups["datainfracao"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
-                    retorno.Add(new Campo(++ordem, 4, "MUNICÍPIO", debito.Groups["municipio"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
-                    retorno.Add(new Campo(++ordem, 4, "PONTOS", debito.Groups["pontos"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
-                    retorno.Add(new Campo(++ordem, 4, "VALOR", debito.Groups["valor"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica));
+                    retorno.Add(new Campo(++ordem, 4, "NÚM AUTO", multa.Groups["numauto"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
+                    retorno.Add(new Campo(++ordem, 4, null, multa.Groups["descricao"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaDupla, false));
+                    retorno.Add(new Campo(++ordem, 4, "LOCAL", multa.Groups["local"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaDupla, false));
+                    retorno.Add(new Campo(++ordem, 4, "TIPO", multa.Groups["tipoinfracao"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
+                    retorno.Add(new Campo(++ordem, 4, "DATA INFRAÇÃO", multa.Groups["datainfracao"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
+                    retorno.Add(new Campo(++ordem, 4, "MUNICÍPIO", multa.Groups["municipio"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
+                    retorno.Add(new Campo(++ordem, 4, "PONTOS", multa.Groups["pontos"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
+                    retorno.Add(new Campo(++ordem, 4, "VALOR", multa.Groups["valor"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica));
                 }
             }
 

@@ -76,13 +76,13 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
                     {
                         foreach (var it in (from x in grupo select x).OrderBy(x => x.DataVencimento))
                         {
-                            var regex = Regex.Match(it.Multa, @"Lote:(?<lote>.*)Ag.Autuador:(?<agente>.*)Serie:(?<serie>.*)Auto:(?<auto>.*)Infracao:(?<infracao>.*)Data:(?<data>.*)Local:(?<local>.*)", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-                            if (regex.Success)
+                            var dadosMulta = Regex.Match(it.Multa, @"Lote:(?<lote>.*)Ag.Autuador:(?<agente>.*)Serie:(?<serie>.*)Auto:(?<auto>.*)Infracao:(?<infracao>.*)Data:(?<data>.*)Local:(?<local>.*)", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                            if (dadosMulta.Success)
                             {
-                                r.Add(new Campo(++idx, iGrupoDebito, null, $"{regex.Groups["infracao"].Value.Trim().ToUpper()}", TipoCampoEnum.CampoLinhaDupla, false));
-                                r.Add(new Campo(++idx, iGrupoDebito, "AUTO", $"{regex.Groups["auto"].Value.Trim().ToUpper()}", TipoCampoEnum.CampoLinhaUnica, false));
-                                r.Add(new Campo(++idx, iGrupoDebito, "DATA INFRAÇÃO", $"{regex.Groups["data"].Value.Trim().ToUpper()}", TipoCampoEnum.CampoLinhaUnica, false));
-                                r.Add(new Campo(++idx, iGrupoDebito, "LOCAL", $"{regex.Groups["local"].Value.Trim().ToUpper()}", TipoCampoEnum.CampoLinhaDupla, false));
+                                r.Add(new Campo(++idx, iGrupoDebito, null, $"{dadosMulta.Groups["infracao"].Value.Trim().ToUpper()}", TipoCampoEnum.CampoLinhaDupla, false));
+                                r.Add(new Campo(++idx, iGrupoDebito, "AUTO", $"{dadosMulta.Groups["auto"].Value.Trim().ToUpper()}", TipoCampoEnum.CampoLinhaUnica, false));
+                                r.Add(new Campo(++idx, iGrupoDebito, "DATA INFRAÇÃO", $"{dadosMulta.Groups["data"].Value.Trim().ToUpper()}", TipoCampoEnum.CampoLinhaUnica, false));
+                                r.Add(new Campo(++idx, iGrupoDebito, "LOCAL", $"{dadosMulta.Groups["local"].Value.Trim().ToUpper()}", TipoCampoEnum.CampoLinhaDupla, false));
                             }
                             if (it.DataVencimento.HasValue)
                             {

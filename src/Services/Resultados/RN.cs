@@ -99,9 +99,9 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
             {
                 dadosCarregados.Add(new Campo(++countLinhas, 2, null, "DÉBITOS", TipoCampoEnum.Grupo, false));
 
-                var matchDebitos = Regex.Match(input, "<div id=\"exibir_servicos_03\">(?<listagemdebitos>.*?)</div>\\s*</div>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups["listagemdebitos"].Value;
+                var debitosContent = Regex.Match(input, "<div id=\"exibir_servicos_03\">(?<listagemdebitos>.*?)</div>\\s*</div>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups["listagemdebitos"].Value;
 
-                if (matchDebitos.Contains("Nenhum débito em aberto cadastrado para este veículo."))
+                if (debitosContent.Contains("Nenhum débito em aberto cadastrado para este veículo."))
                 {
                     dadosCarregados.Add(new Campo(++countLinhas, 2, "TAXAS DETRAN", "0,00", TipoCampoEnum.CampoLinhaUnica));
                     dadosCarregados.Add(new Campo(++countLinhas, 2, "SEGURO DPVAT", "0,00", TipoCampoEnum.CampoLinhaUnica));
@@ -124,7 +124,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
 
                 dadosCarregados.Add(new Campo(++countLinhas, 3, null, "LISTAGEM DOS DÉBITOS", TipoCampoEnum.Grupo, false));
 
-                MatchCollection debitos = Regex.Matches(matchDebitos, "<TR>\\s*<TD COLSPAN=\"2\" CLASS=\"bordaEsquerdaGrossa bordaAbaixoFina celnlef\"><A .*?>(?<classe>.*?)</A></TD>\\s*<TD CLASS=\"bordaEsquerdaFina bordaAbaixoFina celncen\">(?<numguia>.*?)</TD>\\s*<TD CLASS=\"bordaEsquerdaFina bordaAbaixoFina celncen\">(?<vencto>.*?)</TD>\\s*<TD CLASS=\"bordaEsquerdaFina bordaAbaixoFina celnrig\">(?<valornominal>.*?)</TD>\\s*<TD CLASS=\"bordaEsquerdaFina bordaAbaixoFina bordaDireitaGrossa celnrig\">(?<valoratual>.*?)</TD>\\s*</TR>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                MatchCollection debitos = Regex.Matches(debitosContent, "<TR>\\s*<TD COLSPAN=\"2\" CLASS=\"bordaEsquerdaGrossa bordaAbaixoFina celnlef\"><A .*?>(?<classe>.*?)</A></TD>\\s*<TD CLASS=\"bordaEsquerdaFina bordaAbaixoFina celncen\">(?<numguia>.*?)</TD>\\s*<TD CLASS=\"bordaEsquerdaFina bordaAbaixoFina celncen\">(?<vencto>.*?)</TD>\\s*<TD CLASS=\"bordaEsquerdaFina bordaAbaixoFina celnrig\">(?<valornominal>.*?)</TD>\\s*<TD CLASS=\"bordaEsquerdaFina bordaAbaixoFina bordaDireitaGrossa celnrig\">(?<valoratual>.*?)</TD>\\s*</TR>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
                 if (debitos.Count == 0)
                 {

@@ -67,7 +67,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
 
 			//DPVAT
 			lista.Add(new Campo(++cont, 5, default, "SEGURO DPVAT", TipoCampoEnum.Grupo, false));
-			foreach (var item in obj.Licenciamento.DpvaTs)
+			foreach (var item in obj.Licenciamento.Dpvats)
 			{
 				lista.Add(new Campo(++cont, 5, "EXERCÍCIO", item.Exercicio.ToString(), TipoCampoEnum.SubGrupo, false));
 				lista.Add(new Campo(++cont, 5, "SITUAÇÃO", item.Mensagem.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
@@ -77,8 +77,7 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
 			//MULTAS
 			if (obj.AutoInfracao.ListaAuto != null)
 			{
-				var multasVencidas = obj.AutoInfracao.ListaAuto.Lista.Any(x => x.Situacao == "Vencida");
-				if (multasVencidas)
+				if (obj.AutoInfracao.ListaAuto.Lista.Any(x => x.Situacao == "Vencida"))
 				{
 					lista.Add(new Campo(++cont, 8, default, "MULTAS VENCIDAS", TipoCampoEnum.Grupo, false));
 					var listaMultasVencidas = obj.AutoInfracao.ListaAuto.Lista.Where(x => x.Situacao == "Vencida");

@@ -78,14 +78,14 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
             }
             else
             {
-                foreach (Match grupoNotificacao in mc)
+                foreach (Match grupoDebito in mc)
                 {
-                    campos.Add(new Campo(++i, 3, null, grupoNotificacao.Groups["classe"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaDupla, false));
-                    campos.Add(new Campo(++i, 3, "VENCIMENTO", grupoNotificacao.Groups["vencto"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(++i, 3, "VALOR NOMINAL", grupoNotificacao.Groups["valornominal"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(++i, 3, "MULTA", grupoNotificacao.Groups["valormulta"].Value.Trim() == "" ? "0,00" : grupoNotificacao.Groups["valormulta"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(++i, 3, "JUROS", grupoNotificacao.Groups["valorjuros"].Value.Trim() == "" ? "0,00" : grupoNotificacao.Groups["valorjuros"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
-                    campos.Add(new Campo(++i, 3, "VALOR ATUAL", grupoNotificacao.Groups["valoratual"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, true));
+                    campos.Add(new Campo(++i, 3, null, grupoDebito.Groups["classe"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaDupla, false));
+                    campos.Add(new Campo(++i, 3, "VENCIMENTO", grupoDebito.Groups["vencto"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(++i, 3, "VALOR NOMINAL", grupoDebito.Groups["valornominal"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(++i, 3, "MULTA", grupoDebito.Groups["valormulta"].Value.Trim() == "" ? "0,00" : grupoDebito.Groups["valormulta"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(++i, 3, "JUROS", grupoDebito.Groups["valorjuros"].Value.Trim() == "" ? "0,00" : grupoDebito.Groups["valorjuros"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, false));
+                    campos.Add(new Campo(++i, 3, "VALOR ATUAL", grupoDebito.Groups["valoratual"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, true));
                 }
             }
 

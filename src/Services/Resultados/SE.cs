@@ -63,14 +63,14 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
 
             campos.Add(new Campo(++ordem, 2, null, "DÉBITOS", TipoCampoEnum.Grupo, false));
 
-            matchRestricoes = Regex.Matches(debitos, @"<tr>\s*<td>(?<taxa>.*?)</td>\s*<td class=""textright"">(?<cotaunica>.*?)</td>\s*<td class=""textright"">(?<parcela1>.*?)</td>\s*<td class=""textright"">(?<parcela2>.*?)</td>\s*<td class=""textright"">(?<parcela3>.*?)</td>\s*<td class=""textcenter"">.*?</td>\s*</tr>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            if (matchRestricoes.Count == 0)
+            var matchDebitos = Regex.Matches(debitos, @"<tr>\s*<td>(?<taxa>.*?)</td>\s*<td class=""textright"">(?<cotaunica>.*?)</td>\s*<td class=""textright"">(?<parcela1>.*?)</td>\s*<td class=""textright"">(?<parcela2>.*?)</td>\s*<td class=""textright"">(?<parcela3>.*?)</td>\s*<td class=""textcenter"">.*?</td>\s*</tr>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (matchDebitos.Count == 0)
             {
                 campos.Add(new Campo(++ordem, 2, null, "NENHUM DÉBITO ENCONTRADO", TipoCampoEnum.CampoLinhaDupla, true));
             }
             else
             {
-                foreach (Match m in matchRestricoes)
+                foreach (Match m in matchDebitos)
                 {
                     campos.Add(new Campo(++ordem, 2, null, m.Groups["taxa"].Value.Trim(), TipoCampoEnum.CampoLinhaDupla, false));
                     campos.Add(new Campo(++ordem, 2, "VALOR (COTA ÚNICA)", m.Groups["cotaunica"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, true));
@@ -81,16 +81,16 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
             }
 
             var multas = Regex.Match(sobreVeiculo, @"<fieldset id=""fsMultas"">(?<multas>.*?)</fieldset>", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups["multas"].Value;
-            matchRestricoes = Regex.Matches(multas, @"<tr class="".*?"">\s*<td align=""center"">(?<numauto>.*?)</td>\s*<td align=""center"">(?<datainfracao>.*?)</td>\s*<td align=""center"">(?<orgao>.*?)</td>\s*<td align=""center"">(?<competencia>.*?)</td>\s*<td align=""center"">(?<situacao>.*?)</td>\s*<td align=""center"">(?<valor>.*?)</b></td>\s*<td align=""center"">.*?</td>\s*</tr>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            var matchMultas = Regex.Matches(multas, @"<tr class="".*?"">\s*<td align=""center"">(?<numauto>.*?)</td>\s*<td align=""center"">(?<datainfracao>.*?)</td>\s*<td align=""center"">(?<orgao>.*?)</td>\s*<td align=""center"">(?<competencia>.*?)</td>\s*<td align=""center"">(?<situacao>.*?)</td>\s*<td align=""center"">(?<valor>.*?)</b></td>\s*<td align=""center"">.*?</td>\s*</tr>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             campos.Add(new Campo(++ordem, 3, null, "MULTAS", TipoCampoEnum.Grupo, false));
-            if (matchRestricoes.Count == 0)
+            if (matchMultas.Count == 0)
             {
                 campos.Add(new Campo(++ordem, 3, null, "NENHUMA MULTA ENCONTRADA", TipoCampoEnum.CampoLinhaDupla, true));
             }
             else
             {
-                var c = 0;
-                foreach (Match m in matchRestricoes)
+                var qtdeMultasNaoPagas = 0;
+                foreach (Match m in matchMultas)
                 {
                     if (m.Groups["situacao"].Value.Trim().ToUpper() != "PAGO")
                     {
@@ -99,11 +99,11 @@ namespace velreZo.CheckPlaca.App.Services.Resultados
                         campos.Add(new Campo(++ordem, 3, "ÓRGÃO", m.Groups["orgao"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
                         campos.Add(new Campo(++ordem, 3, "SITUAÇÃO", m.Groups["situacao"].Value.Trim().ToUpper(), TipoCampoEnum.CampoLinhaUnica, false));
                         campos.Add(new Campo(++ordem, 3, "VALOR", m.Groups["valor"].Value.Trim(), TipoCampoEnum.CampoLinhaUnica, true));
-                        c++;
+                        qtdeMultasNaoPagas++;
                     }
                 }
 
-                if (c > 0)
+                if (qtdeMultasNaoPagas > 0)
                 {
                     var total = Regex.Match(sobreVeiculo, @"<td align=""center"" colspan=""3""><b>Valor total a pagar:</b>(?<total>.*?)</td>", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups["total"].Value.Trim();
                     campos.Add(new Campo(++ordem, 3, "TOTAL", total, TipoCampoEnum.CampoLinhaUnicaValorNegativoVermelho, true));

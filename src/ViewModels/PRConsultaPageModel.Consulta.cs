@@ -15,7 +15,7 @@ namespace velreZo.CheckPlaca.App.ViewModels
 
             await ExecutaComAvisosAsync(Services.Consultas.PR.Server, async () =>
             {
-                var detran = await Services.Consultas.PR.ExecutaConsulta1Async(Denatran.PlacaLetras + Denatran.PlacaNumeros, Renavam);
+                var detran = await Services.Consultas.PR.ExecutaConsultaAsync(Denatran.PlacaLetras + Denatran.PlacaNumeros, Renavam);
 
                 var campos = Services.Resultados.PR.MontaResultado(detran);
                 var veiculo = detran.ExtratosInfracoesLevelDetail.Sdtveiculocompleto.SdtDetranConsultarVeiculo;

@@ -12,7 +12,7 @@ namespace velreZo.CheckPlaca.App.Services.Consultas
     {
         public const string Server = "http://mobile.grupoabl.com.br";
 
-        public static async Task<DetranPR> ExecutaConsulta1Async(string placa, string renavam)
+        public static async Task<DetranPR> ExecutaConsultaAsync(string placa, string renavam)
         {
             renavam = renavam.PadLeft(11, '0');
 
